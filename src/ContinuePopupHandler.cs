@@ -3,6 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 using PriveLio;
+using Data;
 
 using Talranialib;
 using Holoville.HOTween;

@@ -86,7 +86,7 @@ public class IdlePump : GamePump {
             // Hints appear only with at most 5 moves or at most 5 shaded cells left.
             if (RemainMove <= 5 || GM.ShadedCount <= 5)
             {
-                if (!GM.IsTouchDown && GM.playOverlayHandler.equipment == EQUIPMENT_USE_TYPE.NONE) {
+                if (!GM.IsTouchDown && GM.playOverlayHandler.equipment == GAME_ITEM.NONE) {
                     idleTime -= Time.deltaTime;
                     if (idleTime <= 0)
                     {

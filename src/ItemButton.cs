@@ -37,21 +37,21 @@ public class ItemButton : MonoBehaviour {
 		switch(itemType)
 		{
 		case PLAY_ITEM_TYPE.SPOON:
-			isLocked = DataSerializer.Data.gameData.record.SpoonUnlocked == false;
+			isLocked = DataContainer<Data.Root>.Data.gameData.record.SpoonUnlocked == false;
 			break;
 		case PLAY_ITEM_TYPE.PLUSMOVE:
-			isLocked = DataSerializer.Data.gameData.record.PlusMoveUnlocked == false;
+			isLocked = DataContainer<Data.Root>.Data.gameData.record.PlusMoveUnlocked == false;
 			break;
 		case PLAY_ITEM_TYPE.REMOVECOLOR:
-			isLocked = DataSerializer.Data.gameData.record.RemoveColorUnlocked == false;
+			isLocked = DataContainer<Data.Root>.Data.gameData.record.RemoveColorUnlocked == false;
 			break;
 		
 		case PLAY_ITEM_TYPE.VERTICALMARSH:
-			isLocked = DataSerializer.Data.gameData.record.VerticalMarshUnlocked == false;
+			isLocked = DataContainer<Data.Root>.Data.gameData.record.VerticalMarshUnlocked == false;
 			break;
 		
 		case PLAY_ITEM_TYPE.HORIZONTALMARSH:
-			isLocked = DataSerializer.Data.gameData.record.HorizontalMarshUnlocked == false;
+			isLocked = DataContainer<Data.Root>.Data.gameData.record.HorizontalMarshUnlocked == false;
 			break;
 		}
 		// A locked button shows only the lock icon, and its collider is disabled so it cannot be

@@ -122,7 +122,7 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		// Only opened levels show the ready popup. Only the "play" result starts the level.
 		if( level.Opened )
 		{
-			Scene.ShowPopup( "ReadyPopup", null, (result) => {
+			Scene.ShowPopup( "ReadyPopup", level, (result) => {
 
 				var resultStr = result as string;
 				if( resultStr.Equals("play") )

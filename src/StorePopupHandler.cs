@@ -24,7 +24,7 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		coinInfo.UpdateCoin();
 		// With ad removal owned, the sixth bank entry is hidden and the scroll length drops from
 		// 16 to 14 to close the gap it leaves.
-		if (DataSerializer.Data.gameData.record.PurchaseAdfree)
+		if (DataContainer<Data.Root>.Data.gameData.record.PurchaseAdfree)
 		{
 			bankItems[5].gameObject.SetActive(false);
 			scroll.ContentLength = 14f;
@@ -108,8 +108,8 @@ public class StorePopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 				
 				// The flag is saved separately from the wallet; it is what hides the ad-free entry
 				// the next time the store opens.
-				DataSerializer.Data.gameData.record.PurchaseAdfree = true;
-				DataSerializer.Data.gameData.SaveContext();
+				DataContainer<Data.Root>.Data.gameData.record.PurchaseAdfree = true;
+				DataContainer<Data.Root>.Data.gameData.SaveContext();
 				
 				itm.gameObject.SetActive(false);
 

@@ -36,6 +36,8 @@ namespace UnityEngine
 		static Component Add( GameObject g, Type type, int depth )
 		{
 			if( type == typeof( Transform ) ) return g.transform;
+			// A prefab's collider is a concrete one; a box stands for it.
+			if( type == typeof( Collider ) ) type = typeof( BoxCollider );
 			bool active = g.activeSelf;
 			g.SetActive( false );
 			Component c = g.AddComponent( type );
@@ -83,7 +85,7 @@ namespace UnityEngine
 
 		static bool Fillable( Type t )
 		{
-			return typeof( Object ).IsAssignableFrom( t ) && !t.IsAbstract && !t.IsGenericTypeDefinition;
+			return typeof( Object ).IsAssignableFrom( t ) && ( !t.IsAbstract || t == typeof( Collider ) ) && !t.IsGenericTypeDefinition;
 		}
 
 		static Object Make( Type t, Component owner, string name, int depth )
@@ -157,8 +159,15 @@ namespace UnityEngine
 			for( Type t = from.GetType(); t != null && t != typeof( MonoBehaviour ) && t != typeof( Behaviour ) && t != typeof( Component ); t = t.BaseType )
 			{
 				foreach( FieldInfo f in t.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
-					f.SetValue( to, Remap( f.GetValue( from ), map ) );
+					if( Serialized( f ) ) f.SetValue( to, Remap( f.GetValue( from ), map ) );
 			}
+		}
+
+		/// <summary>What a prefab keeps: serialized fields of the game, every plain field of the stand-ins; never listeners.</summary>
+		static bool Serialized( FieldInfo f )
+		{
+			if( typeof( Delegate ).IsAssignableFrom( f.FieldType ) || f.IsDefined( typeof( NonSerializedAttribute ) ) ) return false;
+			return f.IsPublic || f.IsDefined( typeof( SerializeField ) ) || f.DeclaringType.Assembly == typeof( Object ).Assembly;
 		}
 
 		static object Remap( object value, Dictionary<Object, Object> map )

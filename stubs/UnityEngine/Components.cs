@@ -17,6 +17,7 @@ namespace UnityEngine
 		public void SetColor( string property, Color value ) { colors[property] = value; }
 		public Color GetColor( string property ) { Color c; return colors.TryGetValue( property, out c ) ? c : Color.white; }
 		public void SetFloat( string property, float value ) { floats[property] = value; }
+		public void SetTextureOffset( string property, Vector2 offset ) { }
 	}
 
 	public class MaterialPropertyBlock

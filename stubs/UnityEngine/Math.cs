@@ -216,6 +216,10 @@ namespace UnityEngine
 		public void SetMinMax( Vector3 min, Vector3 max ) { extents = ( max - min ) * 0.5f; center = min + extents; }
 		public void Encapsulate( Vector3 p ) { SetMinMax( Vector3.Min( min, p ), Vector3.Max( max, p ) ); }
 		public void Encapsulate( Bounds b ) { Encapsulate( b.min ); Encapsulate( b.max ); }
+		public static bool operator ==( Bounds a, Bounds b ) { return a.center == b.center && a.extents == b.extents; }
+		public static bool operator !=( Bounds a, Bounds b ) { return !( a == b ); }
+		public override bool Equals( object o ) { return o is Bounds && this == (Bounds)o; }
+		public override int GetHashCode() { return center.GetHashCode() ^ extents.GetHashCode(); }
 		public bool Contains( Vector3 p ) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
 	}
 

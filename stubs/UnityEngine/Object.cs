@@ -41,6 +41,7 @@ namespace UnityEngine
 		{
 			if( !IsNull( o ) ) PlayerLoop.ScheduleDestroy( o, t );
 		}
+		public static void DestroyImmediate( Object o, bool allowDestroyingAssets ) { DestroyImmediate( o ); }
 		public static void DestroyImmediate( Object o )
 		{
 			if( !IsNull( o ) ) PlayerLoop.DestroyNow( o );
@@ -129,7 +130,7 @@ namespace UnityEngine
 			foreach( Component c in components )
 				if( !c.destroyed && type.IsInstanceOfType( c ) ) return c;
 			// Blank content stands for a prefab that holds what is asked for.
-			if( isBlank && typeof( Component ).IsAssignableFrom( type ) && !type.IsAbstract ) return Blank.Add( this, type );
+			if( isBlank && typeof( Component ).IsAssignableFrom( type ) && ( !type.IsAbstract || type == typeof( Collider ) ) ) return Blank.Add( this, type );
 			return null;
 		}
 		public Component GetComponent( string type )

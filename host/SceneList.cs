@@ -1,0 +1,49 @@
+// The host's scene list: what only a scene or prefab would hold, named once. Windows and pooled
+// items are blank objects; here they get the components that sit beside their handler and the few
+// values that a job's result depends on.
+using System.Linq;
+using UnityEngine;
+
+public static class SceneList
+{
+	/// <summary>Called for each new blank object before its Awake.</summary>
+	public static void Prepare( GameObject go )
+	{
+		switch( go.name )
+		{
+		case "PlayScene":
+			go.GetComponent<GameManager>();
+			break;
+		case "PlayOverlay":
+			go.GetComponent<Daisy>();
+			go.GetComponent<TimeOrMove>();
+			go.GetComponent<ScoreProgress>();
+			// One button for each item, in the order of PLAY_ITEM_TYPE.
+			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
+			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
+			for( int i = 0; i < overlay.itemButtons.Length; i++ ) overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+			break;
+		case "StarJamPopup":
+			StarJamPopupHandler starJam = go.GetComponent<StarJamPopupHandler>();
+			starJam.items = starJam.items.Take( 3 ).ToArray();
+			break;
+		}
+	}
+
+	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark; "##" where there is no cell.</summary>
+	public static string CellCode( Board b )
+	{
+		if( b == null || b.PND is EmptyPanel ) return "##";
+		if( b.Piece == null ) return "..";
+		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
+		switch( b.PD )
+		{
+		case HorizontalPiece _: return colour + "-";
+		case VerticalPiece _: return colour + "|";
+		case CrossPiece _: return colour + "+";
+		case LeafPiece _: return "Lf";
+		case NormalPiece _: return colour + ( b.ShadedDurability > 0 ? "c" : b.VineInfo >= 0 ? "v" : " " );
+		default: return b.PD.GetType().Name.Substring( 0, 2 );
+		}
+	}
+}

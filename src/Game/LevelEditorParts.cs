@@ -1,0 +1,25 @@
+using UnityEngine;
+
+// Parts of the level editor scene. The editor only holds them; they carry no behaviour of
+// their own that the editor calls.
+
+/// <summary>A tool button of the editor's palette.</summary>
+public class LEItem : MonoBehaviour
+{
+}
+
+/// <summary>One cell of the edited board.</summary>
+public class LECell : MonoBehaviour
+{
+}
+
+/// <summary>The level settings panel; follows the editor's current level.</summary>
+public class EditLevelConditions : MonoBehaviour
+{
+	public int levelIndex;
+}
+
+/// <summary>The goals panel.</summary>
+public class EditWinningConditions : MonoBehaviour
+{
+}

@@ -1,0 +1,42 @@
+// Stand-in for the analytics helper DWATTHelper: events are not sent anywhere; each is recorded
+// and printed.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace BMCommon
+{
+	public static class DWATTHelper
+	{
+		#region Records
+		static readonly List<string> events = new List<string>();
+
+		/// <summary>The events logged so far, oldest first, as printed.</summary>
+		public static IReadOnlyList<string> Events { get { return events; } }
+
+		static void Record( string line )
+		{
+			events.Add( line );
+			Debug.Log( "DWATT: " + line );
+		}
+		#endregion
+
+		#region Events
+		public static void startStageEvent( string stageName )
+		{
+			Record( "start stage " + stageName );
+		}
+
+		/// <summary>grade is the stars won, -1 when the stage was not cleared.</summary>
+		public static void endStageEvent( bool cleared, int grade )
+		{
+			Record( string.Format( "end stage {0} grade {1}", cleared ? "cleared" : "not cleared", grade ) );
+		}
+
+		public static void logEvent( string name, object[] values )
+		{
+			string joined = values == null ? string.Empty : string.Join( ", ", values );
+			Record( string.Format( "{0} [{1}]", name, joined ) );
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,31 @@
+// Starts the player as the host does, on a fresh PlayerPrefs file of its own, with the shipped data.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior( DisableTestParallelization = true )]
+
+public static class Harness
+{
+	/// <summary>The checkout's root, found from the test's folder, so the shipped data set is read.</summary>
+	public static readonly string Root = FindRoot();
+
+	static string FindRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while( !Directory.Exists( Path.Combine( dir, "Assets", "Data" ) ) ) dir = Path.GetDirectoryName( dir );
+		return dir;
+	}
+
+	/// <summary>A player on a new PlayerPrefs file (or the given one), booted into its first scene.</summary>
+	public static Player Start( StringWriter output, string prefs = null, string scene = null )
+	{
+		Directory.SetCurrentDirectory( Root );
+		prefs = prefs ?? Path.Combine( Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json" );
+		UnityEngine.Random.InitState( 1 );
+		Player player = new Player( prefs, output );
+		player.Boot( scene );
+		return player;
+	}
+}
