@@ -83,6 +83,7 @@ public class Player
 			case "tap": Drag( words.Skip( 1 ).Take( 1 ) ); break;
 			case "drag": Drag( words.Skip( 1 ) ); break;
 			case "show": Show(); break;
+			case "pref": Pref( words[1], int.Parse( words[2] ) ); break;
 			case "quit": Quit = true; break;
 			default: output.WriteLine( "unknown command: " + words[0] ); break;
 			}
@@ -104,7 +105,7 @@ public class Player
 		ParameterInfo[] ps = m.GetParameters();
 		if( ps.Length == 1 )
 		{
-			Component item = root.GetComponentsInChildren<Component>( true ).FirstOrDefault( c => ps[0].ParameterType.IsInstanceOfType( c ) && ( name == null || c.gameObject.name == name ) );
+			Component item = root.GetComponentsInChildren<Component>( true ).FirstOrDefault( c => ps[0].ParameterType.IsInstanceOfType( c ) && ( name == null || c.gameObject.name == name || Label( c ) == name ) );
 			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
 			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
 			if( toggle != null ) toggle.IsOn = !toggle.IsOn;
@@ -112,6 +113,21 @@ public class Player
 		}
 		root.SendMessage( method, arg, SendMessageOptions.DontRequireReceiver );
 		Wait( 0.5f );
+	}
+
+	/// <summary>The text on a button, so one of look-alike buttons (the map's levels) is named by it.</summary>
+	static string Label( Component item )
+	{
+		tk2dTextMesh text = item.GetComponentInChildren<tk2dTextMesh>( true );
+		return text != null ? text.text : null;
+	}
+
+	/// <summary>Sets one of the profile's settings (the testers' cheat switch); nothing else, so no purchase can be set.</summary>
+	public void Pref( string key, int value )
+	{
+		if( !key.StartsWith( "PriveLio.Profile." ) ) throw new InvalidOperationException( "only PriveLio.Profile settings can be set" );
+		PlayerPrefs.SetInt( key, value );
+		PlayerPrefs.Save();
 	}
 
 	static MethodInfo Find( Type t, string name )

@@ -2,6 +2,7 @@
 // items are blank objects; here they get the components that sit beside their handler and the few
 // values that a job's result depends on.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class SceneList
@@ -23,12 +24,33 @@ public static class SceneList
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
 			for( int i = 0; i < overlay.itemButtons.Length; i++ ) overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
 			break;
+		case "MainScene":
+			// The level-map button is art: a sprite shows it.
+			go.GetComponent<MainSceneHandler>().levelSceneBtn.GetComponent<tk2dSprite>().spriteName = "btn_map";
+			break;
+		case "LevelScene":
+			// The map's level button (a prefab in the theme widget's prefab) takes its own taps and
+			// has three stars over three shadows, each a sprite; the prefab's own stay hidden.
+			Transform themePrefab = go.transform.Find( "themeWidgetPrefab" );
+			GameObject levelPrefab = themePrefab.GetComponent<ThemeWidgetHandler>().transform.Find( "levelWidgetPrefab" ).gameObject;
+			LevelWidgetHandler level = levelPrefab.GetComponent<LevelWidgetHandler>();
+			Set( level, "uiItem", levelPrefab.GetComponent<tk2dUIItem>() );
+			foreach( string field in new[] { "starShadows", "stars" } )
+			{
+				GameObject[] stars = ( (GameObject[])Field( field ).GetValue( level ) ).Take( 3 ).ToArray();
+				foreach( GameObject star in stars ) { star.GetComponent<tk2dSprite>().spriteName = field == "stars" ? "star" : "star_shadow"; star.SetActive( false ); }
+				Set( level, field, stars );
+			}
+			break;
 		case "StarJamPopup":
 			StarJamPopupHandler starJam = go.GetComponent<StarJamPopupHandler>();
 			starJam.items = starJam.items.Take( 3 ).ToArray();
 			break;
 		}
 	}
+
+	static FieldInfo Field( string name ) { return typeof( LevelWidgetHandler ).GetField( name, BindingFlags.Instance | BindingFlags.NonPublic ); }
+	static void Set( LevelWidgetHandler level, string name, object value ) { Field( name ).SetValue( level, value ); }
 
 	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark; "##" where there is no cell.</summary>
 	public static string CellCode( Board b )

@@ -25,9 +25,17 @@ public static class GameData {
 		ThemeIndex = level.theme.Index;
 		// Persisting the theme and level lets GetLastClearedLevel restore them in a later session.
 		PlayerPrefs.SetString("CLEARFIRSTLEVEL", "CLEAR");
-		PlayerPrefs.SetInt("LATESTTHEME", ThemeIndex);
-		PlayerPrefs.SetInt("LATESTLEVEL", LevelIndex);
+		PlayerPrefs.SetInt(LatestKey("LATESTTHEME"), ThemeIndex);
+		PlayerPrefs.SetInt(LatestKey("LATESTLEVEL"), LevelIndex);
 		PlayerPrefs.Save();	
+	}
+
+	/// <summary>
+	/// The key of a latest-cleared index of the data set in use ("DataSet"), e.g. "LATESTLEVEL.B":
+	/// the sets differ in themes and levels, so like the level records each keeps its own.
+	/// </summary>
+	public static string LatestKey(string name) {
+		return name + "." + PlayerPrefs.GetString("DataSet", string.Empty);
 	}
 
 	public static Level GetCurrentLevel() {
@@ -53,8 +61,8 @@ public static class GameData {
     }
 
 	public static Level GetLastClearedLevel() {
-		int theme = PlayerPrefs.GetInt("LATESTTHEME", -1);
-		int level = PlayerPrefs.GetInt("LATESTLEVEL", -1);
+		int theme = PlayerPrefs.GetInt(LatestKey("LATESTTHEME"), -1);
+		int level = PlayerPrefs.GetInt(LatestKey("LATESTLEVEL"), -1);
 	
 		// Both stay -1 only when nothing was saved; the first level of the first theme is used
 		// then. Saved indices are not checked against the current data.

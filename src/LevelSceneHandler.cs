@@ -149,6 +149,6 @@ public class LevelSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 	void OnClickMenu( tk2dUIItem item )
 	{
 		BMSoundHelper.Play("button", false, 1.0f);
-		Scene.ChangeTo( "MainScene" );
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
 	}
 }

@@ -80,7 +80,7 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		// The displayed level is one past the last cleared global index.
 		int level = currentLevel.GlobalIndex+ 1;
-		if( mainResult == MAIN_RESULT.PLAYSCENE  &&  PlayerPrefs.GetInt("LATESTLEVEL", -1) == 0 )
+		if( mainResult == MAIN_RESULT.PLAYSCENE  &&  PlayerPrefs.GetInt(GameData.LatestKey("LATESTLEVEL"), -1) == 0 )
 		{
 			if(DataContainer<Data.Root>.Data.gameData.record.StarJamCount == 0)
 			{
@@ -106,7 +106,7 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		}
 
 		//레벨계산
-		if(PlayerPrefs.GetInt("LATESTLEVEL", -1) == -1)
+		if(PlayerPrefs.GetInt(GameData.LatestKey("LATESTLEVEL"), -1) == -1)
 		{
 			//1단계 출력
 			level = 1;
@@ -405,6 +405,8 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		DataContainer<Data.Root>.Reload();
 		DataContainer<Data.Root>.Data.Initialize();
 		PlayerPrefs.SetString("DataSet", dataSetA);
+		// Entered afresh, the scene shows and plays the next level of the set now in use.
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
 	}
 	private void OnClickPlay()
 	{
@@ -427,7 +429,7 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 		nextLevel = currentLevel;
 		// Before any level has been played, the ready popup offers currentLevel itself.
-		if(PlayerPrefs.GetInt("LATESTLEVEL", -1) == -1)
+		if(PlayerPrefs.GetInt(GameData.LatestKey("LATESTLEVEL"), -1) == -1)
 		{
 		}
 		else
