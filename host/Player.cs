@@ -105,7 +105,8 @@ public class Player
 		ParameterInfo[] ps = m.GetParameters();
 		if( ps.Length == 1 )
 		{
-			Component item = root.GetComponentsInChildren<Component>( true ).FirstOrDefault( c => ps[0].ParameterType.IsInstanceOfType( c ) && ( name == null || c.gameObject.name == name || Label( c ) == name ) );
+			Component[] items = root.GetComponentsInChildren<Component>( true ).Where( c => ps[0].ParameterType.IsInstanceOfType( c ) ).ToArray();
+			Component item = items.FirstOrDefault( c => name == null || c.gameObject.name == name ) ?? items.FirstOrDefault( c => Label( c ) == name );
 			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
 			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
 			if( toggle != null ) toggle.IsOn = !toggle.IsOn;

@@ -60,6 +60,7 @@ public class MenuTests
 		player.Wait( 4 );
 		string shown = Shown( player, output );
 		Assert.Contains( "txtLevel=\"Level 2\" starJamCount=\"3/20\"", shown );
+		Assert.Equal( 16f + 4.25f * 3, Scene.CurrentScene().GetComponent<MainSceneHandler>().starJamGauge.dimensions.x, 3 );
 		Assert.Contains( "ReadyPopup: level=\"Level 2\"", shown );
 
 		player.Execute( "click ReadyPopup OnClickPlay" );
