@@ -88,7 +88,7 @@ public class Player
 			default: output.WriteLine( "unknown command: " + words[0] ); break;
 			}
 		}
-		catch( Exception e ) when( e is IndexOutOfRangeException || e is FormatException || e is InvalidOperationException )
+		catch( Exception e )
 		{
 			output.WriteLine( "error: " + e.Message );
 		}
@@ -107,6 +107,9 @@ public class Player
 		{
 			Component[] items = root.GetComponentsInChildren<Component>( true ).Where( c => ps[0].ParameterType.IsInstanceOfType( c ) ).ToArray();
 			Component item = items.FirstOrDefault( c => name == null || c.gameObject.name == name ) ?? items.FirstOrDefault( c => Label( c ) == name );
+			// A blank window stands for a scene whose buttons were not written: the tapped one is made.
+			if( item == null && typeof( Component ).IsAssignableFrom( ps[0].ParameterType ) )
+				item = root.transform.Find( name ?? method )?.GetComponent( ps[0].ParameterType );
 			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
 			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
 			if( toggle != null ) toggle.IsOn = !toggle.IsOn;

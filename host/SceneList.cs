@@ -56,7 +56,7 @@ public static class SceneList
 	public static string CellCode( Board b )
 	{
 		if( b == null || b.PND is EmptyPanel ) return "##";
-		if( b.Piece == null ) return "..";
+		if( b.Piece == null || b.PD == null ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
 		switch( b.PD )
 		{
