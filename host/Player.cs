@@ -83,6 +83,7 @@ public class Player
 			case "tap": Drag( words.Skip( 1 ).Take( 1 ) ); break;
 			case "drag": Drag( words.Skip( 1 ) ); break;
 			case "show": Show(); break;
+			case "network": Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
 			case "quit": Quit = true; break;
 			default: output.WriteLine( "unknown command: " + words[0] ); break;
 			}
@@ -105,7 +106,8 @@ public class Player
 		if( ps.Length == 1 )
 		{
 			Component item = root.GetComponentsInChildren<Component>( true ).FirstOrDefault( c => ps[0].ParameterType.IsInstanceOfType( c ) && ( name == null || c.gameObject.name == name ) );
-			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
+			// A button no field holds is still tapped: the method gets no item.
+			if( item == null && name != null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
 			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
 			if( toggle != null ) toggle.IsOn = !toggle.IsOn;
 			arg = item;

@@ -27,6 +27,27 @@ public static class SceneList
 			StarJamPopupHandler starJam = go.GetComponent<StarJamPopupHandler>();
 			starJam.items = starJam.items.Take( 3 ).ToArray();
 			break;
+		case "StorePopup":
+			// The bank's entries, ad removal sixth; each button, named by its store key, sits on its entry.
+			StorePopupHandler store = go.GetComponent<StorePopupHandler>();
+			store.bankItems = new System.Collections.Generic.List<GameObject>();
+			foreach( string key in new[] { "coin1", "coin2", "coin3", "coin4", "coin5", "adfree" } )
+			{
+				GameObject entry = new GameObject( key + "Entry" );
+				entry.transform.SetParent( go.transform, false );
+				entry.AddComponent<StoreItem>().storeKey = key;
+				new GameObject( key, typeof( tk2dUIItem ) ).transform.SetParent( entry.transform, false );
+				store.bankItems.Add( entry );
+			}
+			break;
+		case "HowToPlayPopup":
+			// Five pages; the buttons are told apart by their names.
+			HowToPlayPopupHandler howTo = go.GetComponent<HowToPlayPopupHandler>();
+			howTo.scrollPage.pages = howTo.scrollPage.pages.Take( 5 ).ToArray();
+			howTo.prevBtn.GetComponent<tk2dUIItem>();
+			howTo.nextBtn.GetComponent<tk2dUIItem>();
+			new GameObject( "closeBtn", typeof( tk2dUIItem ) ).transform.SetParent( go.transform, false );
+			break;
 		}
 	}
 

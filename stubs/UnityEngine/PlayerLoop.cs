@@ -84,6 +84,7 @@ namespace UnityEngine
 			pressedCollider = hoveredCollider = null;
 			Time.Reset();
 			Input.Release();
+			Application.Reset();
 		}
 
 		static MonoBehaviour[] Behaviours()

@@ -121,6 +121,8 @@ namespace UnityEngine
 		public static string lastOpenedURL { get; private set; }
 
 		public static void Quit() { isQuitting = true; }
+		/// <summary>A new start of the player: not quitting, the network reachable.</summary>
+		internal static void Reset() { isQuitting = false; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
 		public static void OpenURL( string url ) { lastOpenedURL = url; Debug.Log( "OpenURL " + url ); }
 	}
 
