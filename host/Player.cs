@@ -84,6 +84,7 @@ public class Player
 			case "drag": Drag( words.Skip( 1 ) ); break;
 			case "show": Show(); break;
 			case "pref": Pref( words[1], int.Parse( words[2] ) ); break;
+			case "network": Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; break;
 			case "quit": Quit = true; break;
 			default: output.WriteLine( "unknown command: " + words[0] ); break;
 			}

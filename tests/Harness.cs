@@ -1,6 +1,7 @@
 // Starts the player as the host does, on a fresh PlayerPrefs file of its own, with the shipped data.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,9 @@ public static class Harness
 		Directory.SetCurrentDirectory( Root );
 		prefs = prefs ?? Path.Combine( Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json" );
 		UnityEngine.Random.InitState( 1 );
+		// A reset engine destroys the last test's scene without leaving it, so its listeners stay.
+		foreach( FieldInfo f in typeof( JMFRelay ).GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic ) )
+			if( typeof( Delegate ).IsAssignableFrom( f.FieldType ) ) f.SetValue( null, null );
 		Player player = new Player( prefs, output );
 		player.Boot( scene );
 		return player;
