@@ -21,7 +21,13 @@ public static class SceneList
 			// One button for each item, in the order of PLAY_ITEM_TYPE.
 			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
-			for( int i = 0; i < overlay.itemButtons.Length; i++ ) overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+			// They sit in a row under the board, with their toggles, not over its centre cell.
+			tk2dUIToggleButton[] toggles = { overlay.spoonItem, overlay.plusMove, overlay.removeColor, overlay.vertMarsh, overlay.horizonMarsh };
+			for( int i = 0; i < overlay.itemButtons.Length; i++ )
+			{
+				overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+				overlay.itemButtons[i].transform.localPosition = toggles[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
+			}
 			break;
 		case "StarJamPopup":
 			StarJamPopupHandler starJam = go.GetComponent<StarJamPopupHandler>();
@@ -34,7 +40,7 @@ public static class SceneList
 	public static string CellCode( Board b )
 	{
 		if( b == null || b.PND is EmptyPanel ) return "##";
-		if( b.Piece == null ) return "..";
+		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
 		switch( b.PD )
 		{
