@@ -21,8 +21,15 @@ public static class SceneList
 			go.GetComponent<ScoreProgress>();
 			// One button for each item, in the order of PLAY_ITEM_TYPE.
 			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
+			foreach( ItemButton extra in overlay.itemButtons.Skip( 5 ) ) Object.Destroy( extra.gameObject );
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
-			for( int i = 0; i < overlay.itemButtons.Length; i++ ) overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+			// They sit in a row under the board, with their toggles, not over its centre cell.
+			tk2dUIToggleButton[] toggles = { overlay.spoonItem, overlay.plusMove, overlay.removeColor, overlay.vertMarsh, overlay.horizonMarsh };
+			for( int i = 0; i < overlay.itemButtons.Length; i++ )
+			{
+				overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+				overlay.itemButtons[i].transform.localPosition = toggles[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
+			}
 			break;
 		case "MainScene":
 			// The level-map button is art: a sprite shows it.
@@ -77,7 +84,7 @@ public static class SceneList
 	public static string CellCode( Board b )
 	{
 		if( b == null || b.PND is EmptyPanel ) return "##";
-		if( b.Piece == null || b.PD == null ) return "..";
+		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
 		switch( b.PD )
 		{

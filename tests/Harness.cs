@@ -25,9 +25,11 @@ public static class Harness
 		Directory.SetCurrentDirectory( Root );
 		prefs = prefs ?? Path.Combine( Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json" );
 		UnityEngine.Random.InitState( 1 );
-		// A reset engine destroys the last test's scene without leaving it, so its listeners stay.
+		// The last test's scene was never left: its handlers still listen to the board's and the wallet's events.
+		TutorialOverlayHandler.Deactivate();
 		foreach( FieldInfo f in typeof( JMFRelay ).GetFields( BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic ) )
 			if( typeof( Delegate ).IsAssignableFrom( f.FieldType ) ) f.SetValue( null, null );
+		typeof( PriveLio.Wallet ).GetField( "itemChangedCallback", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		Player player = new Player( prefs, output );
 		player.Boot( scene );
 		return player;
