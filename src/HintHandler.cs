@@ -73,6 +73,9 @@ public class HintHandler : MonoBehaviour {
 		}
 	}
 
+	/// <summary>The chain GetHintPieces kept, which the board lights as the hint.</summary>
+	public List<Board> Hint { get { return hint; } }
+
 	public bool CanShowHint() {
 		return hint.Count > 0;
 	}

@@ -226,7 +226,8 @@ public partial class GameManager
 	/// </summary>
 	public void ShowCrackerHint()
 	{
-		HintBoards = FindLongestChain();
+		hintHandler.GetHintPieces(Boards);
+		HintBoards = new List<Board>(hintHandler.Hint);
 		foreach (var b in HintBoards)
 		{
 			if (b.IsFilled) b.Piece.HighLight(true);
@@ -239,29 +240,6 @@ public partial class GameManager
 				if (b.IsFilled && !dragList.Contains(b)) b.Piece.HighLight(false);
 			}
 		});
-	}
-
-	/// <summary>
-	/// The longest same-colour path found by always stepping to the first fitting neighbour.
-	/// </summary>
-	List<Board> FindLongestChain()
-	{
-		var best = new List<Board>();
-		foreach (var start in Boards)
-		{
-			if (!start.IsMatchable || !(start.PD is NormalPiece)) continue;
-			var path = new List<Board> { start };
-			Board at = start;
-			while (true)
-			{
-				Board next = at.Neighbours.FirstOrDefault(n => !path.Contains(n) && n.IsMatchable && n.ColorIndex == start.ColorIndex);
-				if (next == null) break;
-				path.Add(next);
-				at = next;
-			}
-			if (path.Count > best.Count) best = path;
-		}
-		return best.Count >= MIN_CHAIN ? best : new List<Board>();
 	}
 
 	const float SHUFFLE_TIME = 0.8f;
