@@ -73,11 +73,11 @@ public class EditorTests
 
 			player.Execute( "click LevelEditorScene DataMigration" );
 
-			// 1.txt to 30.txt are rewritten; 31.txt is missing and stops it.
-			Assert.Contains( "31.txt", Assert.IsType<FileNotFoundException>( PlayerLoop.Errors.Single() ).Message );
-			Assert.False( File.Exists( split + "/31.txt" ) );
-			Assert.StartsWith( "{\"Type\":\"NORMAL\"", File.ReadAllText( split + "/30.txt" ) );
-			Assert.Equal( 30, before.Length );
+			// 1.txt to 40.txt are rewritten; 41.txt is missing and stops it.
+			Assert.Contains( "41.txt", Assert.IsType<FileNotFoundException>( PlayerLoop.Errors.Single() ).Message );
+			Assert.False( File.Exists( split + "/41.txt" ) );
+			Assert.StartsWith( "{\"Type\":\"NORMAL\"", File.ReadAllText( split + "/40.txt" ) );
+			Assert.Equal( 40, before.Length );
 			Assert.Equal( before, levels() );
 		}
 		finally

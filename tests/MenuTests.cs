@@ -121,7 +121,7 @@ public class MenuTests
 		Assert.Contains( "starShadows2[star_shadow] levelNum=\"2\"", shown );
 		Assert.Contains( "background[bt_circle] levelNum=\"3\"", shown );
 		Assert.Contains( "title=\"Lemon\nHill\"", shown );
-		Assert.Contains( "levelNum=\"30\" coinText=\"0\" starText=\"3\"", shown );
+		Assert.Contains( "levelNum=\"40\" coinText=\"0\" starText=\"3\"", shown );
 		LevelWidgetHandler two = Scene.CurrentScene().GetComponentsInChildren<LevelWidgetHandler>().First( w => w.GetComponentInChildren<tk2dTextMesh>().text == "2" );
 		Assert.True( Holoville.HOTween.HOTween.IsTweening( two.GetInstanceID() ) );
 
@@ -191,7 +191,7 @@ public class MenuTests
 		Assert.Equal( 1, GameData.GetLastClearedLevel().GlobalIndex );
 
 		player.Execute( "click MainScene OnClickDataSet" );
-		Assert.Equal( 30, Data.TotalLevelCount );
+		Assert.Equal( 40, Data.TotalLevelCount );
 		Assert.Contains( "txtLevel=\"Level 21\"", Shown( player, output ) );
 		Assert.Empty( PlayerLoop.Errors );
 	}
@@ -202,9 +202,9 @@ public class MenuTests
 		StringWriter output = new StringWriter();
 		Harness.Start( output );
 
-		Assert.Equal( new[] { 15, 15 }, Data.themes.Select( t => t.LevelCount ) );
+		Assert.Equal( new[] { 15, 25 }, Data.themes.Select( t => t.LevelCount ) );
 		Assert.Same( Data.themes[1], Data.GetThemeFromIndex( 16 ) );
-		Assert.Equal( 30, Data.themes[1].levels.Last().GlobalIndex );
+		Assert.Equal( 40, Data.themes[1].levels.Last().GlobalIndex );
 		Assert.False( Data.themes[1].levels[0].Opened );
 
 		// Finishing the first theme opens the second from its last level (PlaySceneHandler).
