@@ -105,7 +105,8 @@ public class Player
 		if( ps.Length == 1 )
 		{
 			Component item = root.GetComponentsInChildren<Component>( true ).FirstOrDefault( c => ps[0].ParameterType.IsInstanceOfType( c ) && ( name == null || c.gameObject.name == name ) );
-			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
+			// A button no field holds is still tapped: the method gets no item.
+			if( item == null && name != null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
 			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
 			if( toggle != null ) toggle.IsOn = !toggle.IsOn;
 			arg = item;

@@ -20,8 +20,15 @@ public static class SceneList
 			go.GetComponent<ScoreProgress>();
 			// One button for each item, in the order of PLAY_ITEM_TYPE.
 			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
+			foreach( ItemButton extra in overlay.itemButtons.Skip( 5 ) ) extra.gameObject.SetActive( false );
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
-			for( int i = 0; i < overlay.itemButtons.Length; i++ ) overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+			// They sit in a row under the board, with their toggles, not over its centre cell.
+			tk2dUIToggleButton[] toggles = { overlay.spoonItem, overlay.plusMove, overlay.removeColor, overlay.vertMarsh, overlay.horizonMarsh };
+			for( int i = 0; i < overlay.itemButtons.Length; i++ )
+			{
+				overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
+				overlay.itemButtons[i].transform.localPosition = toggles[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
+			}
 			break;
 		case "StarJamPopup":
 			StarJamPopupHandler starJam = go.GetComponent<StarJamPopupHandler>();
@@ -30,19 +37,21 @@ public static class SceneList
 		}
 	}
 
-	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark; "##" where there is no cell.</summary>
+	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark (c cracker, v vine, u bowl, ? mystery); L and its hits a leaf, "St" a stone, "##" where there is no cell.</summary>
 	public static string CellCode( Board b )
 	{
+		if( b != null && b.PND is StonePanel ) return "St";
 		if( b == null || b.PND is EmptyPanel ) return "##";
-		if( b.Piece == null ) return "..";
+		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
 		switch( b.PD )
 		{
 		case HorizontalPiece _: return colour + "-";
 		case VerticalPiece _: return colour + "|";
 		case CrossPiece _: return colour + "+";
-		case LeafPiece _: return "Lf";
-		case NormalPiece _: return colour + ( b.ShadedDurability > 0 ? "c" : b.VineInfo >= 0 ? "v" : " " );
+		case LeafPiece _: return "L" + Mathf.Max( 1, b.Piece.Durability );
+		case MisteriousPiece _: return colour + "?";
+		case NormalPiece _: return colour + ( b.VineInfo >= 0 ? "v" : b.ShadedDurability >= 0 ? "c" : b.PND is WoodenBowlPanel ? "u" : " " );
 		default: return b.PD.GetType().Name.Substring( 0, 2 );
 		}
 	}

@@ -398,10 +398,9 @@ public class MultiMission : MonoBehaviour
 				return;
 		}
 
-		// No slide-in happens while jamState is STOP. In UpdateMission, Init leaves the state at
-		// its start value, so the initial ShowingObject call returns here unless a completion left
-		// it in MOVE.
-		if( JAM_STATE.STOP == jamState)
+		// No slide-in happens while a completed target is still leaving (MOVE). The first call
+		// from UpdateMission and the one after an exit run with STOP and slide the targets in.
+		if( JAM_STATE.MOVE == jamState)
 			return;
 
 		// Once targets have been shown and no jams remain to be created, nothing is left to slide

@@ -1,6 +1,7 @@
 // Starts the player as the host does, on a fresh PlayerPrefs file of its own, with the shipped data.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,10 @@ public static class Harness
 		Directory.SetCurrentDirectory( Root );
 		prefs = prefs ?? Path.Combine( Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json" );
 		UnityEngine.Random.InitState( 1 );
+		// The last test's scene was never left: its handlers still listen to the board's and the wallet's events.
+		TutorialOverlayHandler.Deactivate();
+		foreach( FieldInfo f in typeof( JMFRelay ).GetFields( BindingFlags.Public | BindingFlags.Static ) ) f.SetValue( null, null );
+		typeof( PriveLio.Wallet ).GetField( "itemChangedCallback", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		Player player = new Player( prefs, output );
 		player.Boot( scene );
 		return player;

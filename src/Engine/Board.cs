@@ -376,6 +376,26 @@ public class Board
 	}
 
 	/// <summary>
+	/// A splash after delay seconds; the cell waits (WAIT_DESTROY) meanwhile, so what sat beside
+	/// the match is what it hits, not what would fall in.
+	/// </summary>
+	public void SplashHit(float delay)
+	{
+		pendingHits++;
+		State = STATE.WAIT_DESTROY;
+		GM.Delay(delay, () =>
+		{
+			SplashHit();
+			pendingHits--;
+			if (pendingHits <= 0)
+			{
+				pendingHits = 0;
+				State = STATE.STABLE;
+			}
+		});
+	}
+
+	/// <summary>
 	/// A splash from a match beside the cell: breaks crackers, leaves, stones, ants and larvae.
 	/// </summary>
 	public void SplashHit()
@@ -394,6 +414,10 @@ public class Board
 		else if (!IsFilled && PND != null && PND.isHitable)
 		{
 			HitPanel(false);
+		}
+		if (ShadedDurability >= 0)
+		{
+			ShadedDurability--;
 		}
 		IsNeedDropCheck = true;
 	}

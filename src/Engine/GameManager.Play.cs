@@ -298,13 +298,10 @@ public partial class GameManager
 			}
 		}
 		float delay = startDelay + sequenceDelay * matched.Count;
-		Delay(delay, () =>
+		foreach (var n in around)
 		{
-			foreach (var n in around)
-			{
-				n.SplashHit();
-			}
-		});
+			n.SplashHit(delay);
+		}
 	}
 	#endregion
 

@@ -175,7 +175,10 @@ namespace Holoville.HOTween
 				}
 				else
 				{
-					item.tween.GoTo( pos - item.at );
+					// A member that ends by pos is played to its exact end: at + length - at can round
+					// just short of it, and the member would never complete.
+					float end = item.at + item.tween.FullDuration;
+					item.tween.GoTo( end <= pos ? item.tween.FullDuration : pos - item.at );
 				}
 			}
 		}
