@@ -20,7 +20,7 @@ public static class SceneList
 			go.GetComponent<ScoreProgress>();
 			// One button for each item, in the order of PLAY_ITEM_TYPE.
 			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
-			foreach( ItemButton extra in overlay.itemButtons.Skip( 5 ) ) extra.gameObject.SetActive( false );
+			foreach( ItemButton extra in overlay.itemButtons.Skip( 5 ) ) Object.Destroy( extra.gameObject );
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
 			// They sit in a row under the board, with their toggles, not over its centre cell.
 			tk2dUIToggleButton[] toggles = { overlay.spoonItem, overlay.plusMove, overlay.removeColor, overlay.vertMarsh, overlay.horizonMarsh };
