@@ -80,9 +80,10 @@ public static class SceneList
 	static FieldInfo Field( string name ) { return typeof( LevelWidgetHandler ).GetField( name, BindingFlags.Instance | BindingFlags.NonPublic ); }
 	static void Set( LevelWidgetHandler level, string name, object value ) { Field( name ).SetValue( level, value ); }
 
-	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark; "##" where there is no cell.</summary>
+	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark (c cracker, v vine, u bowl, ? mystery); L and its hits a leaf, "St" a stone, "##" where there is no cell.</summary>
 	public static string CellCode( Board b )
 	{
+		if( b != null && b.PND is StonePanel ) return "St";
 		if( b == null || b.PND is EmptyPanel ) return "##";
 		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
@@ -91,8 +92,9 @@ public static class SceneList
 		case HorizontalPiece _: return colour + "-";
 		case VerticalPiece _: return colour + "|";
 		case CrossPiece _: return colour + "+";
-		case LeafPiece _: return "Lf";
-		case NormalPiece _: return colour + ( b.ShadedDurability > 0 ? "c" : b.VineInfo >= 0 ? "v" : " " );
+		case LeafPiece _: return "L" + Mathf.Max( 1, b.Piece.Durability );
+		case MisteriousPiece _: return colour + "?";
+		case NormalPiece _: return colour + ( b.VineInfo >= 0 ? "v" : b.ShadedDurability >= 0 ? "c" : b.PND is WoodenBowlPanel ? "u" : " " );
 		default: return b.PD.GetType().Name.Substring( 0, 2 );
 		}
 	}

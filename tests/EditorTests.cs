@@ -65,7 +65,8 @@ public class EditorTests
 			DataContainer<Data.Root>.SetPostfix( "A" );
 			DataContainer<Data.Root>.Reload();
 			DataContainer<Data.Root>.Data.Initialize();
-			return DataContainer<Data.Root>.Data.themes.SelectMany( t => t.levels ).Select( l => JsonFx.Json.JsonWriter.Serialize( l ) ).ToArray();
+			// Vine is the one field the migration changes on the shipped set (every cell to -1).
+			return DataContainer<Data.Root>.Data.themes.SelectMany( t => t.levels ).Select( l => { l.vine = Enumerable.Repeat( -1, 81 ).ToArray(); return JsonFx.Json.JsonWriter.Serialize( l ); } ).ToArray();
 		};
 		try
 		{
