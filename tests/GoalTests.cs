@@ -105,7 +105,7 @@ public class GoalTests
 	public void CrackerLevelClearsWhenTheLastCrackerBreaks()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 9 );
+		Player player = StartLevel( output, 16 );
 		Assert.Contains( "collectCount=\"12\"", output.ToString() );
 		List<Point> vine = JMFUtils.GM.Boards.Where( b => b.VineInfo >= 0 ).Select( b => b.PT ).ToList();
 		Drag( player, BestChain() );
@@ -121,7 +121,7 @@ public class GoalTests
 	public void BowlLevelClearsWhenTheLastBowlIsFull()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 10 );
+		Player player = StartLevel( output, 17 );
 		Assert.Contains( "collectCount=\"3\"", output.ToString() );
 
 		Assert.Equal( "ClearPopup", Play( player ) );
@@ -133,7 +133,7 @@ public class GoalTests
 	public void LarvaLevelClearsWhenNoLarvaIsLeft()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 11 );
+		Player player = StartLevel( output, 18 );
 		Assert.Contains( "collectCount=\"2\"", output.ToString() );
 		List<Point> larvae = Cells<LarvaPiece>();
 		// A move away from the larvae: they crawl, holes and all.
@@ -151,7 +151,7 @@ public class GoalTests
 	public void AntLevelClearsWhenNoAntIsLeft()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 12 );
+		Player player = StartLevel( output, 19 );
 		Assert.Contains( "collectCount=\"3\"", output.ToString() );
 		List<Point> ants = Cells<AntPiece>();
 		Drag( player, BestChain( b => Far( b, ants ), 3 ) );
@@ -167,7 +167,7 @@ public class GoalTests
 	public void TreasureLevelClearsWhenItsSpoonsReachTheBottom()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 13 );
+		Player player = StartLevel( output, 20 );
 		Assert.Contains( "collectCount=\"2\"", output.ToString() );
 		// The level's mystery pieces change from their second turn on, as a new one does.
 		Drag( player, BestChain() );
@@ -184,7 +184,7 @@ public class GoalTests
 	public void JamLevelClearsWhenEveryTargetIsFilled()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 14 );
+		Player player = StartLevel( output, 21 );
 		MultiMission mission = UnityEngine.Object.FindObjectOfType<MultiMission>();
 		// Two targets of eight (red, blue) are shown, one more (green) waits.
 		Assert.Contains( "Count=\"1\" jam[jam_green] item[block_red] sticker[block_red] jam[jam_red] count=\"8\" item[block_blue] sticker[block_blue] jam[jam_blue] count=\"8\"", output.ToString() );
@@ -201,7 +201,7 @@ public class GoalTests
 	public void BossLevelClearsWhenItsPowerIsGone()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 15 );
+		Player player = StartLevel( output, 22 );
 		Assert.Contains( "txtBossHealth=\"100%\" attacks0[block_red] attacks1[block_green] attacks2[block_blue]", output.ToString() );
 
 		Assert.Equal( "ClearPopup", Play( player ) );
@@ -215,7 +215,7 @@ public class GoalTests
 	public void BowlLevelIsLostWhenTheMovesRunOutFirst()
 	{
 		StringWriter output = new StringWriter();
-		Player player = StartLevel( output, 10 );
+		Player player = StartLevel( output, 17 );
 
 		// Short chains that make no specials, never through or beside a bowl.
 		List<Point> bowls = Cells<WoodenBowlPanel>();
@@ -244,7 +244,7 @@ public class GoalTests
 	[Fact]
 	public void SplashHitsWhatSatBesideTheMatch()
 	{
-		Player player = StartLevel( new StringWriter(), 9 );
+		Player player = StartLevel( new StringWriter(), 16 );
 		GameManager gm = JMFUtils.GM;
 		Board( level =>
 		{
@@ -273,7 +273,7 @@ public class GoalTests
 	[Fact]
 	public void BowlFillsByTheChainThroughItAndByLinesAcrossIt()
 	{
-		Player player = StartLevel( new StringWriter(), 10 );
+		Player player = StartLevel( new StringWriter(), 17 );
 		GameManager gm = JMFUtils.GM;
 		Board( level =>
 		{
@@ -299,7 +299,7 @@ public class GoalTests
 	[Fact]
 	public void BossReadiesAndThrowsEveryFewMovesAndPlayGoesOn()
 	{
-		Player player = StartLevel( new StringWriter(), 15 );
+		Player player = StartLevel( new StringWriter(), 22 );
 		GameManager gm = JMFUtils.GM;
 		Board( level =>
 		{
