@@ -44,6 +44,8 @@ public static class SceneList
 		if( b == null || b.PND is EmptyPanel ) return "##";
 		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
+		// A piece under vine can't be chained, whatever it is.
+		if( b.VineInfo >= 0 ) return colour + "v";
 		switch( b.PD )
 		{
 		case HorizontalPiece _: return colour + "-";
@@ -51,7 +53,7 @@ public static class SceneList
 		case CrossPiece _: return colour + "+";
 		case LeafPiece _: return "L" + Mathf.Max( 1, b.Piece.Durability );
 		case MisteriousPiece _: return colour + "?";
-		case NormalPiece _: return colour + ( b.VineInfo >= 0 ? "v" : b.ShadedDurability >= 0 ? "c" : b.PND is WoodenBowlPanel ? "u" : " " );
+		case NormalPiece _: return colour + ( b.ShadedDurability >= 0 ? "c" : b.PND is WoodenBowlPanel ? "u" : " " );
 		default: return b.PD.GetType().Name.Substring( 0, 2 );
 		}
 	}
