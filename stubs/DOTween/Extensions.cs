@@ -57,13 +57,13 @@ namespace DG.Tweening
 		public static T SetLoops<T>( this T t, int loops, LoopType loopType ) where T : Tween
 		{
 			t.loops = loops;
-			t.loopType = loopType;
+			t.loopType = (Holoville.HOTween.LoopType)loopType;
 			return t;
 		}
 
 		public static T OnComplete<T>( this T t, TweenCallback action ) where T : Tween
 		{
-			t.onComplete = action;
+			t.onComplete = action == null ? null : action.Invoke;
 			return t;
 		}
 		#endregion

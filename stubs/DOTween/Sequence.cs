@@ -1,27 +1,16 @@
 // Stand-in for DOTween's Sequence: a timeline of tweens, intervals and callbacks that plays from the next frame.
-using System;
-using System.Collections.Generic;
+using Holoville.HOTween.Core;
 
 namespace DG.Tweening
 {
 	public sealed class Sequence : Tween
 	{
-		#region Timeline
-		sealed class Item
-		{
-			internal float at;
-			internal Tween tween;
-			internal TweenCallback callback;
-			internal bool fired;
-		}
-
-		readonly List<Item> items = new List<Item>();
-		/// <summary>End of the appended part, which intervals extend even with nothing in them.</summary>
-		float appendedEnd;
-		#endregion
+		/// <summary>HOTween's timeline; a sequence plays it once, whatever its loops.</summary>
+		readonly Timeline timeline;
 
 		internal Sequence()
 		{
+			timeline = new Timeline( this );
 		}
 
 		#region Building
@@ -34,22 +23,19 @@ namespace DG.Tweening
 		/// <summary>Places the tween at atPosition, overlapping whatever runs then.</summary>
 		public Sequence Insert( float atPosition, Tween t )
 		{
-			DOTween.Forget( t );
-			t.owner = this;
-			items.Add( new Item { at = Math.Max( atPosition, 0f ), tween = t } );
-			appendedEnd = Math.Max( appendedEnd, Duration );
+			timeline.Insert( atPosition, t );
 			return this;
 		}
 
 		public Sequence AppendInterval( float interval )
 		{
-			appendedEnd = Duration + Math.Max( interval, 0f );
+			timeline.AppendInterval( interval );
 			return this;
 		}
 
 		public Sequence AppendCallback( TweenCallback callback )
 		{
-			items.Add( new Item { at = Duration, callback = callback } );
+			timeline.InsertCallback( Duration, callback == null ? null : callback.Invoke );
 			return this;
 		}
 		#endregion
@@ -57,65 +43,16 @@ namespace DG.Tweening
 		#region Playing
 		internal override float Duration
 		{
-			get
-			{
-				float end = appendedEnd;
-				foreach( Item item in items )
-				{
-					end = Math.Max( end, item.at + ( item.tween != null ? item.tween.FullDuration : 0f ) );
-				}
-				return end;
-			}
+			get { return timeline.Duration; }
 		}
 
 		internal override void Startup()
 		{
 		}
 
-		/// <summary>
-		/// Plays up to t: members that finish by then and callbacks that pass are run in the order of
-		/// their times, and members still running are set to t.
-		/// </summary>
 		internal override void Render( float t, bool atEnd )
 		{
-			List<(float key, int order, Item item)> due = new List<(float, int, Item)>();
-			for( int i = 0; i < items.Count; i++ )
-			{
-				Item item = items[i];
-				if( item.at > t )
-				{
-					continue;
-				}
-				if( item.callback != null )
-				{
-					if( !item.fired )
-					{
-						due.Add( (item.at, i, item) );
-					}
-				}
-				else if( !item.tween.completed && !item.tween.killed )
-				{
-					float end = item.at + item.tween.FullDuration;
-					due.Add( (end <= t ? end : t, i, item) );
-				}
-			}
-			due.Sort( ( a, b ) => a.key != b.key ? a.key.CompareTo( b.key ) : a.order.CompareTo( b.order ) );
-			foreach( var entry in due )
-			{
-				if( killed )
-				{
-					return;
-				}
-				if( entry.item.callback != null )
-				{
-					entry.item.fired = true;
-					entry.item.callback();
-				}
-				else
-				{
-					entry.item.tween.GoTo( t - entry.item.at );
-				}
-			}
+			timeline.Advance( t );
 		}
 		#endregion
 	}

@@ -1,5 +1,6 @@
 // Stand-in for DOTween's Tweener: moves one Vector3 (a transform's position or scale) to an end value, or punches it.
 using System;
+using Holoville.HOTween.Core;
 using UnityEngine;
 
 namespace DG.Tweening
@@ -77,7 +78,7 @@ namespace DG.Tweening
 			}
 			else
 			{
-				setter( Vector3.LerpUnclamped( startValue, endValue, Eased( ease, ratio ) ) );
+				setter( Vector3.LerpUnclamped( startValue, endValue, EaseCurve.Evaluate( (Holoville.HOTween.EaseType)ease, ratio, float.NaN, float.NaN ) ) );
 			}
 		}
 

@@ -157,7 +157,7 @@ namespace Holoville.HOTween
 		}
 
 		/// <summary>A copy, since killing or completing changes the registry while walking it.</summary>
-		static List<TweenComponent> Find( Predicate<TweenComponent> match )
+		internal static List<TweenComponent> Find( Predicate<TweenComponent> match )
 		{
 			return tweens.FindAll( t => !t.destroyed && match( t ) );
 		}

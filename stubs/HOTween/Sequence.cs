@@ -1,6 +1,5 @@
 // Stand-in for HOTween's Sequence: a timeline of tweens, intervals and callbacks that plays once Play is called.
 using System;
-using System.Collections.Generic;
 using Holoville.HOTween.Core;
 
 namespace Holoville.HOTween
@@ -8,18 +7,7 @@ namespace Holoville.HOTween
 	public class Sequence : TweenComponent
 	{
 		#region Timeline
-		/// <summary>A tween or a callback placed at a time on the timeline.</summary>
-		sealed class Item
-		{
-			internal float at;
-			internal TweenComponent tween;
-			internal TweenDelegate.TweenCallback callback;
-			internal bool fired;
-		}
-
-		readonly List<Item> items = new List<Item>();
-		/// <summary>End of the appended part, which intervals extend even with nothing in them.</summary>
-		float appendedEnd;
+		readonly Timeline timeline;
 		/// <summary>The loop last rendered, so a jump across loops plays out the loops it passes.</summary>
 		int lastLoop;
 		#endregion
@@ -32,6 +20,7 @@ namespace Holoville.HOTween
 		/// <summary>Paused until Play.</summary>
 		public Sequence( SequenceParms parms )
 		{
+			timeline = new Timeline( this );
 			intId = parms.intId;
 			loops = parms.loops;
 			onComplete = parms.onComplete;
@@ -54,7 +43,7 @@ namespace Holoville.HOTween
 		/// <summary>Empty time at the end of the timeline.</summary>
 		public void AppendInterval( float duration )
 		{
-			appendedEnd = Duration + Math.Max( duration, 0f );
+			timeline.AppendInterval( duration );
 		}
 
 		/// <summary>Places the tween at time; it overlaps whatever else runs then.</summary>
@@ -65,16 +54,12 @@ namespace Holoville.HOTween
 				UnityEngine.Debug.LogWarning( "HOTween: Sequence.Insert got no tween" );
 				return;
 			}
-			HOTween.Forget( twMember );
-			twMember.owner = this;
-			twMember.isPlaying = false;
-			items.Add( new Item { at = Math.Max( time, 0f ), tween = twMember } );
-			appendedEnd = Math.Max( appendedEnd, Duration );
+			timeline.Insert( time, twMember );
 		}
 
 		public void InsertCallback( float time, TweenDelegate.TweenCallback callback )
 		{
-			items.Add( new Item { at = Math.Max( time, 0f ), callback = callback } );
+			timeline.InsertCallback( time, callback );
 		}
 		#endregion
 
@@ -87,18 +72,9 @@ namespace Holoville.HOTween
 			}
 		}
 
-		/// <summary>The later of the appended end and the end of the last item.</summary>
 		internal override float Duration
 		{
-			get
-			{
-				float end = appendedEnd;
-				foreach( Item item in items )
-				{
-					end = Math.Max( end, item.at + ( item.tween != null ? item.tween.FullDuration : 0f ) );
-				}
-				return end;
-			}
+			get { return timeline.Duration; }
 		}
 
 		/// <summary>Each member starts lazily when the timeline reaches it.</summary>
@@ -111,7 +87,7 @@ namespace Holoville.HOTween
 			float duration = Duration;
 			if( atEnd || duration <= 0f )
 			{
-				Advance( duration );
+				timeline.Advance( duration );
 				return;
 			}
 			int loop = (int)Math.Floor( t / duration );
@@ -123,80 +99,19 @@ namespace Holoville.HOTween
 			}
 			while( lastLoop < loop && !destroyed )
 			{
-				Advance( duration );
-				RewindItems();
+				timeline.Advance( duration );
+				timeline.Rewind();
 				lastLoop++;
 			}
 			if( !destroyed )
 			{
-				Advance( pos );
-			}
-		}
-
-		/// <summary>
-		/// Plays the current loop up to pos: members that finish by then and callbacks that pass are
-		/// run in the order of their times, and members still running are set to pos.
-		/// </summary>
-		void Advance( float pos )
-		{
-			List<(float key, int order, Item item)> due = new List<(float, int, Item)>();
-			for( int i = 0; i < items.Count; i++ )
-			{
-				Item item = items[i];
-				if( item.at > pos )
-				{
-					continue;
-				}
-				if( item.callback != null )
-				{
-					if( !item.fired )
-					{
-						due.Add( (item.at, i, item) );
-					}
-				}
-				else if( !item.tween.completed && !item.tween.destroyed )
-				{
-					float end = item.at + item.tween.FullDuration;
-					due.Add( (end <= pos ? end : pos, i, item) );
-				}
-			}
-			due.Sort( ( a, b ) => a.key != b.key ? a.key.CompareTo( b.key ) : a.order.CompareTo( b.order ) );
-			foreach( var entry in due )
-			{
-				if( destroyed )
-				{
-					return;
-				}
-				Item item = entry.item;
-				if( item.callback != null )
-				{
-					item.fired = true;
-					item.callback();
-				}
-				else
-				{
-					// A member that ends by pos is played to its exact end: at + length - at can round
-					// just short of it, and the member would never complete.
-					float end = item.at + item.tween.FullDuration;
-					item.tween.GoTo( end <= pos ? item.tween.FullDuration : pos - item.at );
-				}
-			}
-		}
-
-		/// <summary>Puts every member back to its start, latest first, for the next loop.</summary>
-		void RewindItems()
-		{
-			for( int i = items.Count - 1; i >= 0; i-- )
-			{
-				Item item = items[i];
-				item.fired = false;
-				item.tween?.Rewind();
+				timeline.Advance( pos );
 			}
 		}
 
 		internal override void Rewind()
 		{
-			RewindItems();
+			timeline.Rewind();
 			lastLoop = 0;
 			base.Rewind();
 		}

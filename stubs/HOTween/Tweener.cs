@@ -73,35 +73,6 @@ namespace Holoville.HOTween
 			}
 		}
 
-		/// <summary>Position in the current loop as 0..1; Yoyo plays odd loops backwards.</summary>
-		float TimeRatio( float t, bool atEnd )
-		{
-			int loop;
-			float pos;
-			if( atEnd )
-			{
-				// An endless tween completed early ends on its forward end.
-				loop = IsInfinite ? 0 : Math.Max( loops, 1 ) - 1;
-				pos = duration;
-			}
-			else if( duration <= 0f )
-			{
-				loop = 0;
-				pos = 0f;
-			}
-			else
-			{
-				loop = (int)Math.Floor( t / duration );
-				pos = t - loop * duration;
-			}
-			float ratio = duration <= 0f ? 1f : pos / duration;
-			if( loopType == LoopType.Yoyo && loop % 2 == 1 )
-			{
-				ratio = 1f - ratio;
-			}
-			return ratio;
-		}
-
 		bool TargetAlive()
 		{
 			UnityEngine.Object engineObject = target as UnityEngine.Object;

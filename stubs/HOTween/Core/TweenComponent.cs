@@ -22,8 +22,8 @@ namespace Holoville.HOTween.Core
 		#endregion
 
 		#region State
-		/// <summary>The sequence that plays this one; null for a tween HOTween plays itself.</summary>
-		internal Sequence owner;
+		/// <summary>The sequence (HOTween's or DOTween's) that plays this one; null for a tween HOTween plays itself.</summary>
+		internal TweenComponent owner;
 		internal bool isPlaying;
 		internal bool started;
 		internal bool completed;
@@ -92,6 +92,36 @@ namespace Holoville.HOTween.Core
 				completed = true;
 				onComplete?.Invoke();
 			}
+		}
+
+		/// <summary>Position in the current loop as 0..1; Yoyo plays odd loops backwards.</summary>
+		internal float TimeRatio( float t, bool atEnd )
+		{
+			float duration = Duration;
+			int loop;
+			float pos;
+			if( atEnd )
+			{
+				// An endless tween completed early ends on its forward end.
+				loop = IsInfinite ? 0 : Math.Max( loops, 1 ) - 1;
+				pos = duration;
+			}
+			else if( duration <= 0f )
+			{
+				loop = 0;
+				pos = 0f;
+			}
+			else
+			{
+				loop = (int)Math.Floor( t / duration );
+				pos = t - loop * duration;
+			}
+			float ratio = duration <= 0f ? 1f : pos / duration;
+			if( loopType == LoopType.Yoyo && loop % 2 == 1 )
+			{
+				ratio = 1f - ratio;
+			}
+			return ratio;
 		}
 
 		/// <summary>Captures the start values; called once, on the first render.</summary>
