@@ -11,12 +11,6 @@ using PriveLio;
 public class Day7RewardPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 {
 	#region UI Handler
-	[SerializeField]
-	private Camera cam = null;
-
-	[SerializeField]
-	private GameObject curtain = null;
-
 	public tk2dTextMesh txtDay = null;
 	public tk2dTextMesh txtReward = null;
 	#endregion

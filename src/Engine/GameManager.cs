@@ -175,7 +175,6 @@ public partial class GameManager : MonoBehaviour
 	public IdlePump idlePump { get; private set; }
 	public MatchPump matchPump { get; private set; }
 	public DropPump dropPump { get; private set; }
-	public WaitStablePump waitPump { get; private set; }
 	public ShufflePump shufflePump { get; private set; }
 	public ClearPump clearPump { get; private set; }
 	public FailPump failPump { get; private set; }
@@ -184,7 +183,6 @@ public partial class GameManager : MonoBehaviour
 	public GrowingPump growingPump { get; private set; }
 	public VinePump vinePump { get; private set; }
 	public BossPump bossPump { get; private set; }
-	public BasketPump basketPump { get; private set; }
 
 	GamePump pump;
 	/// <summary>
@@ -241,7 +239,6 @@ public partial class GameManager : MonoBehaviour
 		idlePump = new IdlePump();
 		matchPump = new MatchPump();
 		dropPump = new DropPump();
-		waitPump = new WaitStablePump();
 		shufflePump = new ShufflePump();
 		clearPump = new ClearPump();
 		failPump = new FailPump();
@@ -250,7 +247,6 @@ public partial class GameManager : MonoBehaviour
 		growingPump = new GrowingPump();
 		vinePump = new VinePump();
 		bossPump = new BossPump();
-		basketPump = new BasketPump();
 		pump = idlePump;
 
 		hintHandler = gameObject.GetComponent<HintHandler>();

@@ -12,8 +12,6 @@ namespace PriveLio.Context
 		/// <summary>How long the placeholder video plays, in unscaled seconds.</summary>
 		public const float VideoSeconds = 1f;
 
-		static bool running;
-		static float skipInterstitialUntil;
 		static RewardedVideo playing;
 		#endregion
 
@@ -21,20 +19,17 @@ namespace PriveLio.Context
 		/// <summary>Starts the ad service; with no network no banner loads, so BannerAnchor stays inactive.</summary>
 		public static void Run()
 		{
-			running = true;
 			Debug.Log( "AdManager: running (no network: no banner loads)" );
 		}
 
 		public static void Stop()
 		{
-			running = false;
 			Debug.Log( "AdManager: stopped" );
 		}
 
 		/// <summary>No interstitial before seconds from now (none would load anyway).</summary>
 		public static void SkipInterstitial( float seconds )
 		{
-			skipInterstitialUntil = Time.realtimeSinceStartup + seconds;
 		}
 		#endregion
 

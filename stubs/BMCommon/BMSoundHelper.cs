@@ -12,8 +12,6 @@ public static class BMSoundHelper
 
 	// The music on each channel; a channel with no entry is silent.
 	static readonly Dictionary<int, string> music = new Dictionary<int, string>();
-	// How many copies of a clip may sound at once, as set by the game.
-	static readonly Dictionary<string, int> maxChannels = new Dictionary<string, int>();
 	#endregion
 
 	#region Switches
@@ -47,10 +45,9 @@ public static class BMSoundHelper
 	{
 	}
 
-	/// <summary>At most count copies of clip sound at once.</summary>
+	/// <summary>At most count copies of clip sound at once; none sounds here.</summary>
 	public static void SetMaxChannelForClip( string clip, int count )
 	{
-		maxChannels[clip] = count;
 	}
 	#endregion
 

@@ -1,6 +1,4 @@
-// Stand-in for the analytics helper DWATTHelper: events are not sent anywhere; each is recorded
-// and printed.
-using System.Collections.Generic;
+// Stand-in for the analytics helper DWATTHelper: events are not sent anywhere; each is printed.
 using UnityEngine;
 
 namespace BMCommon
@@ -8,14 +6,8 @@ namespace BMCommon
 	public static class DWATTHelper
 	{
 		#region Records
-		static readonly List<string> events = new List<string>();
-
-		/// <summary>The events logged so far, oldest first, as printed.</summary>
-		public static IReadOnlyList<string> Events { get { return events; } }
-
 		static void Record( string line )
 		{
-			events.Add( line );
 			Debug.Log( "DWATT: " + line );
 		}
 		#endregion

@@ -1,5 +1,5 @@
 // Stand-in for the maker's resume ad manager (an ad shown when the game comes back to the front):
-// it records what it was set up with; with no network no such ad ever loads.
+// it prints what it was set up with; with no network no such ad ever loads.
 using UnityEngine;
 
 namespace PriveLio.Context
@@ -7,17 +7,10 @@ namespace PriveLio.Context
 	public static class ResumeAdManager
 	{
 		#region Setup
-		/// <summary>The object whose pause and resume the ads would follow.</summary>
-		public static GameObject Owner { get; private set; }
-
-		/// <summary>The ad unit asked for; empty where the platform has none.</summary>
-		public static string AdUnitID { get; private set; }
-
+		/// <summary>owner is the object whose pause and resume the ads would follow.</summary>
 		public static void Initialize( GameObject owner, string adUnitID )
 		{
-			Owner = owner;
-			AdUnitID = adUnitID ?? string.Empty;
-			Debug.Log( "ResumeAdManager: set up with ad unit '" + AdUnitID + "' (no network: no ad loads)" );
+			Debug.Log( "ResumeAdManager: set up with ad unit '" + adUnitID + "' (no network: no ad loads)" );
 		}
 		#endregion
 	}

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK's FB (Facebook.Unity): no network, so nothing reaches Facebook;
-// Init marks the SDK ready and calls back, ActivateApp (the app-launch event) is recorded and printed.
+// Init marks the SDK ready and calls back, ActivateApp (the app-launch event) is printed.
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -10,9 +10,6 @@ namespace Facebook.Unity
 	{
 		#region State
 		public static bool IsInitialized { get; private set; }
-
-		/// <summary>How many app-launch events were logged.</summary>
-		public static int ActivateAppCount { get; private set; }
 		#endregion
 
 		#region SDK
@@ -32,7 +29,6 @@ namespace Facebook.Unity
 				Debug.LogError( "FB.ActivateApp: FB.Init has not been called" );
 				return;
 			}
-			ActivateAppCount++;
 			Debug.Log( "FB: app activated" );
 		}
 		#endregion

@@ -129,7 +129,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree( GameObject source, Dictionary<Object, Object> map )
 		{
-			GameObject g = new GameObject( source.name ) { isBlank = source.isBlank, tag = source.tag, layer = source.layer };
+			GameObject g = new GameObject( source.name ) { isBlank = source.isBlank };
 			g.SetActive( false );
 			map[source] = g;
 			map[source.transform] = g.transform;

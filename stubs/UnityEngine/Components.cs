@@ -41,7 +41,6 @@ namespace UnityEngine
 
 		public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; }
 		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
 	}
 	#endregion
 
@@ -53,7 +52,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public string sortingLayerName = "Default";
-		public int sortingOrder;
 
 		/// <summary>Each renderer gets its own copy of the shared material on first use, as in the engine.</summary>
 		public Material material
@@ -128,7 +126,6 @@ namespace UnityEngine
 	{
 		static Camera mainCamera;
 
-		public float orthographicSize = Screen.height / 2f;
 		public float nearClipPlane = 0.3f;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 

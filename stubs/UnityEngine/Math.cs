@@ -41,7 +41,6 @@ namespace UnityEngine
 		#region Math
 		public float magnitude { get { return Mathf.Sqrt( x * x + y * y + z * z ); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public float this[int i]
 		{
 			get { return i == 0 ? x : i == 1 ? y : z; }
@@ -72,13 +71,6 @@ namespace UnityEngine
 		public override int GetHashCode() { return HashCode.Combine( x, y, z ); }
 		public override string ToString() { return string.Format( "({0:F1}, {1:F1}, {2:F1})", x, y, z ); }
 		#endregion
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-
-		public Vector4( float x, float y, float z, float w ) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 
 	public struct Quaternion
@@ -118,16 +110,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse( Quaternion q ) { return new Quaternion( -q.x, -q.y, -q.z, q.w ); }
 
-		public static Quaternion Slerp( Quaternion a, Quaternion b, float t )
-		{
-			t = Mathf.Clamp01( t );
-			float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-			if( dot < 0 ) { b = new Quaternion( -b.x, -b.y, -b.z, -b.w ); dot = -dot; }
-			Quaternion r = new Quaternion( a.x + ( b.x - a.x ) * t, a.y + ( b.y - a.y ) * t, a.z + ( b.z - a.z ) * t, a.w + ( b.w - a.w ) * t );
-			float m = Mathf.Sqrt( r.x * r.x + r.y * r.y + r.z * r.z + r.w * r.w );
-			return new Quaternion( r.x / m, r.y / m, r.z / m, r.w / m );
-		}
-
 		public static Quaternion operator *( Quaternion a, Quaternion b )
 		{
 			return new Quaternion(
@@ -153,12 +135,10 @@ namespace UnityEngine
 
 		#region Constants
 		public static Color white { get { return new Color( 1, 1, 1, 1 ); } }
-		public static Color black { get { return new Color( 0, 0, 0, 1 ); } }
 		public static Color red { get { return new Color( 1, 0, 0, 1 ); } }
 		public static Color green { get { return new Color( 0, 1, 0, 1 ); } }
 		public static Color blue { get { return new Color( 0, 0, 1, 1 ); } }
 		public static Color yellow { get { return new Color( 1, 0.92f, 0.016f, 1 ); } }
-		public static Color gray { get { return new Color( 0.5f, 0.5f, 0.5f, 1 ); } }
 		public static Color clear { get { return new Color( 0, 0, 0, 0 ); } }
 		#endregion
 
@@ -229,7 +209,6 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
 		public static float Cos( float f ) { return (float)Math.Cos( f ); }
@@ -246,14 +225,7 @@ namespace UnityEngine
 		public static float Clamp01( float v ) { return Clamp( v, 0f, 1f ); }
 		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
 		public static float Floor( float f ) { return (float)Math.Floor( f ); }
-		public static float Ceil( float f ) { return (float)Math.Ceiling( f ); }
-		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
-		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
-		public static int RoundToInt( float f ) { return (int)Math.Round( f, MidpointRounding.ToEven ); }
 		public static float Round( float f ) { return (float)Math.Round( f, MidpointRounding.ToEven ); }
-		public static float Sign( float f ) { return f >= 0 ? 1f : -1f; }
 		public static float Repeat( float t, float length ) { return Clamp( t - Floor( t / length ) * length, 0f, length ); }
-		public static float PingPong( float t, float length ) { t = Repeat( t, length * 2f ); return length - Abs( t - length ); }
-		public static bool Approximately( float a, float b ) { return Abs( b - a ) < Max( 1e-6f * Max( Abs( a ), Abs( b ) ), 1e-6f ); }
 	}
 }

@@ -82,9 +82,6 @@ namespace UnityEngine
 		internal bool isBlank;
 		bool active = true;
 
-		public string tag = "Untagged";
-		public int layer;
-
 		#region Construction
 		public GameObject() : this( "New Game Object" ) { }
 		public GameObject( string name, params Type[] types )
@@ -152,7 +149,7 @@ namespace UnityEngine
 		{
 			if( !includeInactive && !g.activeInHierarchy ) return;
 			found.AddRange( g.GetComponents<T>() );
-			foreach( Transform child in g.transform ) Collect( child.gameObject, includeInactive, found );
+			foreach( Transform child in g.transform.children ) Collect( child.gameObject, includeInactive, found );
 		}
 		#endregion
 
@@ -167,12 +164,6 @@ namespace UnityEngine
 				Debug.LogError( "SendMessage " + method + " has no receiver on " + name );
 		}
 		public void SendMessage( string method, SendMessageOptions options ) { SendMessage( method, null, options ); }
-		public void BroadcastMessage( string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )
-		{
-			SendMessage( method, value, SendMessageOptions.DontRequireReceiver );
-			foreach( Transform child in transform.Cast<Transform>().ToArray() )
-				child.gameObject.BroadcastMessage( method, value, SendMessageOptions.DontRequireReceiver );
-		}
 		#endregion
 
 		public static GameObject Find( string name )
@@ -185,7 +176,6 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		#region Forwarded to the object
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
@@ -194,14 +184,9 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>( bool includeInactive = false ) { return gameObject.GetComponentInChildren<T>( includeInactive ); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) { return gameObject.GetComponentsInChildren<T>( includeInactive ); }
-		public bool CompareTag( string t ) { return gameObject.tag == t; }
 		public void SendMessage( string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )
 		{
 			gameObject.SendMessage( method, value, options );
-		}
-		public void BroadcastMessage( string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )
-		{
-			gameObject.BroadcastMessage( method, value, options );
 		}
 		#endregion
 	}
@@ -237,28 +222,14 @@ namespace UnityEngine
 		#endregion
 
 		#region Invoke
-		public void Invoke( string method, float time ) { PlayerLoop.AddInvoke( this, method, time, -1f ); }
-		public void InvokeRepeating( string method, float time, float repeatRate ) { PlayerLoop.AddInvoke( this, method, time, repeatRate ); }
+		public void Invoke( string method, float time ) { PlayerLoop.AddInvoke( this, method, time ); }
 		public void CancelInvoke() { PlayerLoop.CancelInvoke( this, null ); }
 		public void CancelInvoke( string method ) { PlayerLoop.CancelInvoke( this, method ); }
-		public bool IsInvoking( string method ) { return PlayerLoop.IsInvoking( this, method ); }
 		#endregion
-
-		public static void print( object message ) { Debug.Log( message ); }
 	}
 
 	[AttributeUsage( AttributeTargets.Field )]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage( AttributeTargets.Field )]
-	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage( AttributeTargets.Field, AllowMultiple = true )]
-	public sealed class SpaceAttribute : Attribute
-	{
-		public SpaceAttribute() { }
-		public SpaceAttribute( float height ) { }
-	}
 
 	[AttributeUsage( AttributeTargets.Class )]
 	public sealed class ExecuteInEditMode : Attribute { }

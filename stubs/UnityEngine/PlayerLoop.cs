@@ -32,7 +32,7 @@ namespace UnityEngine
 	{
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<(MonoBehaviour mb, string method, float due, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
+		static readonly List<(MonoBehaviour mb, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
 		static readonly List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static Collider pressedCollider, hoveredCollider;
@@ -247,9 +247,8 @@ namespace UnityEngine
 		#endregion
 
 		#region Invoke
-		internal static void AddInvoke( MonoBehaviour mb, string method, float time, float repeat ) { invokes.Add( (mb, method, Time.time + time, repeat) ); }
+		internal static void AddInvoke( MonoBehaviour mb, string method, float time ) { invokes.Add( (mb, method, Time.time + time) ); }
 		internal static void CancelInvoke( MonoBehaviour mb, string method ) { invokes.RemoveAll( i => i.mb == mb && ( method == null || i.method == method ) ); }
-		internal static bool IsInvoking( MonoBehaviour mb, string method ) { return invokes.Any( i => i.mb == mb && i.method == method ); }
 
 		static void RunInvokes()
 		{
@@ -258,7 +257,6 @@ namespace UnityEngine
 				if( i.due > Time.time + 1e-5f || !invokes.Contains( i ) ) continue;
 				invokes.Remove( i );
 				if( i.mb.destroyed ) continue;
-				if( i.repeat >= 0 ) invokes.Add( (i.mb, i.method, i.due + Math.Max( i.repeat, 1e-3f ), i.repeat) );
 				Send( i.mb, i.method, null );
 			}
 		}

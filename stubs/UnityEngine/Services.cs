@@ -13,23 +13,17 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static int frameCount { get; private set; }
-		public static float timeScale = 1f;
 
 		internal static void Advance( float dt )
 		{
-			unscaledDeltaTime = dt;
-			deltaTime = dt * timeScale;
-			time += deltaTime;
+			unscaledDeltaTime = deltaTime = dt;
+			time += dt;
 			realtimeSinceStartup += dt;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
 			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
-			frameCount = 0;
-			timeScale = 1f;
 		}
 	}
 
@@ -88,14 +82,11 @@ namespace UnityEngine
 
 		#region Values
 		public static int GetInt( string key, int defaultValue = 0 ) { int v; return Data.ints.TryGetValue( key, out v ) ? v : defaultValue; }
-		public static float GetFloat( string key, float defaultValue = 0 ) { float v; return Data.floats.TryGetValue( key, out v ) ? v : defaultValue; }
 		public static string GetString( string key, string defaultValue = "" ) { string v; return Data.strings.TryGetValue( key, out v ) ? v : defaultValue; }
 		public static void SetInt( string key, int value ) { Data.ints[key] = value; }
 		public static void SetFloat( string key, float value ) { Data.floats[key] = value; }
 		public static void SetString( string key, string value ) { Data.strings[key] = value; }
 		public static bool HasKey( string key ) { return Data.ints.ContainsKey( key ) || Data.floats.ContainsKey( key ) || Data.strings.ContainsKey( key ); }
-		public static void DeleteKey( string key ) { Data.ints.Remove( key ); Data.floats.Remove( key ); Data.strings.Remove( key ); }
-		public static void DeleteAll() { store = new Store(); }
 		#endregion
 
 		public static void Save()
@@ -116,14 +107,11 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static bool isEditor { get { return false; } }
 		public static bool isQuitting { get; private set; }
-		public static string lastOpenedURL { get; private set; }
 
 		public static void Quit() { isQuitting = true; }
 		/// <summary>A new start of the player: not quitting, the network reachable.</summary>
 		internal static void Reset() { isQuitting = false; internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
-		public static void OpenURL( string url ) { lastOpenedURL = url; Debug.Log( "OpenURL " + url ); }
 	}
 
 	public static class SleepTimeout
@@ -147,7 +135,6 @@ namespace UnityEngine
 		/// <summary>The pointer, in world units (the camera maps screen to world one to one).</summary>
 		public static Vector3 mousePosition { get; private set; }
 		internal static bool hasPointer { get; private set; }
-		public static int touchCount { get { return pressed ? 1 : 0; } }
 
 		public static bool GetMouseButton( int button ) { return button == 0 && pressed; }
 		public static bool GetMouseButtonDown( int button ) { return button == 0 && down; }

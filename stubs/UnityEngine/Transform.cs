@@ -1,12 +1,9 @@
 // Stand-in for the engine's Transform: a parent/child tree with local position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -24,7 +21,6 @@ namespace UnityEngine
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild( int index ) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void SetParent( Transform p ) { SetParent( p, true ); }
 		public void SetParent( Transform p, bool worldPositionStays )
@@ -45,10 +41,6 @@ namespace UnityEngine
 				scale = new Vector3( Div( world.x, ps.x ), Div( world.y, ps.y ), Div( world.z, ps.z ) );
 			}
 			if( wasActive != gameObject.activeInHierarchy ) PlayerLoop.ActivationChanged( gameObject, !wasActive );
-		}
-		public void DetachChildren()
-		{
-			foreach( Transform c in children.ToArray() ) c.SetParent( null, true );
 		}
 
 		/// <summary>The named child, or a path "a/b"; on blank content a missing child is made.</summary>
@@ -102,9 +94,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3( Div( local.x, s.x ), Div( local.y, s.y ), Div( local.z, s.z ) );
 		}
-		public void Translate( Vector3 delta ) { position += delta; }
-		public void Translate( Vector3 delta, Space space ) { position += space == Space.Self ? rotation * delta : delta; }
-		public void Rotate( Vector3 euler ) { localRotation = localRot * Quaternion.Euler( euler ); }
 		#endregion
 
 		static float Div( float a, float b ) { return b == 0 ? 0 : a / b; }
