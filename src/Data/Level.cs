@@ -1,4 +1,4 @@
-using Newtonsoft.Json;
+using JsonFx.Json;
 
 namespace Data
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
-using Newtonsoft.Json;
+using JsonFx.Json;
 using PriveLio.Diagnostics;
 using UnityEngine;
 

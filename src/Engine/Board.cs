@@ -1,5 +1,3 @@
-// One cell of the 9x9 board: its piece, its panel, the cracker and vine on it, its neighbours,
-// and the falling of pieces into it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,3 @@
-// The floor of one board cell: its PanelDefinition, durability and preview value, shown through a
-// pooled object with a Panel component.
 using System;
 using UnityEngine;
 using PriveLio.Diagnostics;

@@ -1,4 +1,3 @@
-// A one-shot pooled effect (an item's strike, the boss's hit): plays, then goes back to the pool.
 using UnityEngine;
 
 public class CrashEffect : BMRecycler

@@ -1,5 +1,3 @@
-// The board engine's enums: pump phases, game states, powers, colours and goal kinds.
-
 /// <summary>
 /// Which pump runs the board this frame.
 /// </summary>

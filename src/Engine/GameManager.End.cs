@@ -1,5 +1,3 @@
-// The end side of the board engine: goals, clear with bonus time, fail, shuffle and hint, the
-// goal pieces collected, and the items and start boosters.
 using System;
 using System.Collections;
 using System.Collections.Generic;

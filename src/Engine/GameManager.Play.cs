@@ -1,5 +1,3 @@
-// The player's side of the board engine: dragging a chain, its preview, the move it spends, the
-// special it leaves, the powers of specials and the score.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-// The board engine: builds the 9x9 board from a level, runs the pumps once a frame, takes the
-// player's drags and items, keeps moves and score and decides the end of a level.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-// The board engine's event hub: the engine raises these, the overlay, counters and scene listen.
 using System;
 
 /// <summary>

@@ -1,4 +1,3 @@
-// Shared helpers of the board engine: the running GameManager and fitting objects to a cell.
 using UnityEngine;
 using PriveLio.Diagnostics;
 

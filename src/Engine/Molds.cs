@@ -1,5 +1,3 @@
-// The molds (prefabs) of board objects: a name and the component the object carries. The pool
-// learns each one the first time a definition asks for it.
 using System;
 using System.Collections.Generic;
 using PriveLio.Diagnostics;

@@ -1,5 +1,3 @@
-// The kinds of cell floor (panel) a board cell can have: whether pieces fill it, how it takes
-// hits and what happens when it breaks.
 using System;
 using UnityEngine;
 using PriveLio.Diagnostics;

@@ -1,5 +1,3 @@
-// The kinds of piece a board cell can hold: what they look like (molds), how they match, fall,
-// take hits and what they do when they go.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

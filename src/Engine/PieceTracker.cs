@@ -1,5 +1,3 @@
-// Sits on every piece object and hands the pointer's messages on its collider to the board
-// engine: press starts a chain, entering extends it, lifting ends it.
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-// A cell coordinate on the board: x the column from the left, y the row from the bottom.
-
 /// <summary>
 /// Cell coordinate. A value type, so a default Point is (0,0) and points compare by value.
 /// </summary>

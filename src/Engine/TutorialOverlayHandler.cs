@@ -1,5 +1,3 @@
-// The tutorial shown over the board on the levels that have one: which levels, what it says, and
-// the overlay window that shows it until the player taps it away.
 using System.Collections.Generic;
 using UnityEngine;
 using PriveLio.Diagnostics;

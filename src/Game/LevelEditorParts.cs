@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// Parts of the level editor scene. The editor only holds them; they carry no behaviour of
-// their own that the editor calls.
-
 /// <summary>A tool button of the editor's palette.</summary>
 public class LEItem : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 // Stand-in for JsonFx's reading and writing rules, handed on to Newtonsoft.Json: an object's public
-// fields are its data (properties are not), enums are written by name, read by name or number.
+// fields are its data (properties are not, nor what is marked [JsonIgnore]), enums are written by
+// name, read by name or number.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,13 +25,13 @@ namespace JsonFx.Json
 		#endregion
 
 		#region Members
-		/// <summary>Public instance fields that can be written back (readonly ones are left out); [JsonIgnore] still counts.</summary>
+		/// <summary>Public instance fields that can be written back (readonly ones and [JsonIgnore] ones are left out).</summary>
 		sealed class PublicFieldsResolver : DefaultContractResolver
 		{
 			protected override List<MemberInfo> GetSerializableMembers( Type objectType )
 			{
 				return objectType.GetFields( BindingFlags.Public | BindingFlags.Instance )
-					.Where( f => !f.IsInitOnly )
+					.Where( f => !f.IsInitOnly && !f.IsDefined( typeof( JsonIgnoreAttribute ) ) )
 					.Cast<MemberInfo>()
 					.ToList();
 			}
