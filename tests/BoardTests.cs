@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The board engine's jobs, played through the host's player on level 1 (or a level entered as MainScene does).</summary>
-public class BoardTests
+public class BoardTests : PlayerTests
 {
 	static GameManager GM { get { return JMFUtils.GM; } }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.IO;
 using Xunit;
 
-public class BootTests
+public class BootTests : PlayerTests
 {
 	[Fact]
 	public void FirstStartEntersPlaySceneWithLevelOne()

@@ -7,7 +7,7 @@ using DKExtention;
 using UnityEngine;
 using Xunit;
 
-public class EditorTests
+public class EditorTests : PlayerTests
 {
 	const string split = "Assets/Data/text/A/split";
 

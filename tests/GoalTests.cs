@@ -7,7 +7,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class GoalTests
+public class GoalTests : PlayerTests
 {
 	#region Playing
 	/// <summary>A player on prefs naming level n as the latest: before a first clear the start opens it.</summary>

@@ -1,5 +1,6 @@
 // Starts the player as the host does, on a fresh PlayerPrefs file of its own, with the shipped data.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -11,6 +12,7 @@ public static class Harness
 {
 	/// <summary>The checkout's root, found from the test's folder, so the shipped data set is read.</summary>
 	public static readonly string Root = FindRoot();
+	static readonly List<string> prefsFiles = new List<string>();
 
 	static string FindRoot()
 	{
@@ -24,6 +26,7 @@ public static class Harness
 	{
 		Directory.SetCurrentDirectory( Root );
 		prefs = prefs ?? Path.Combine( Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json" );
+		prefsFiles.Add( prefs );
 		UnityEngine.Random.InitState( 1 );
 		// The last test's scene was never left: its handlers still listen to the board's and the wallet's events.
 		TutorialOverlayHandler.Deactivate();
@@ -33,5 +36,21 @@ public static class Harness
 		Player player = new Player( prefs, output );
 		player.Boot( scene );
 		return player;
+	}
+
+	/// <summary>Deletes the PlayerPrefs files of the players started since the last call.</summary>
+	public static void DeletePrefs()
+	{
+		foreach( string f in prefsFiles ) File.Delete( f );
+		prefsFiles.Clear();
+	}
+}
+
+/// <summary>Tests that start players: each test's PlayerPrefs files are deleted when it ends.</summary>
+public abstract class PlayerTests : IDisposable
+{
+	public void Dispose()
+	{
+		Harness.DeletePrefs();
 	}
 }

@@ -7,7 +7,7 @@ using PriveLio;
 using UnityEngine;
 using Xunit;
 
-public class MenuTests
+public class MenuTests : PlayerTests
 {
 	static Root Data { get { return DataContainer<Root>.Data; } }
 
@@ -79,24 +79,13 @@ public class MenuTests
 	[Fact]
 	public void MainSceneAsksForARatingAtLevelTwentyAndChecksTheDailyReward()
 	{
-		StringWriter output = new StringWriter(), log = new StringWriter();
-		Player player = Harness.Start( output );
+		Player player = Harness.Start( new StringWriter() );
 		Clear( 20, 1 );
-		TextWriter console = UnityEngine.Debug.Output;
-		UnityEngine.Debug.Output = log;
-		try
-		{
-			Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
-		}
-		finally
-		{
-			UnityEngine.Debug.Output = console;
-		}
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
 		player.Wait( 1 );
 
 		Assert.Contains( "HavingFunPopup", Scene.OpenPopupNames );
-		// The daily reward popup was asked for too (the popups issue writes it).
-		Assert.True( Scene.OpenPopupNames.Contains( "Day7RewardPopup" ) || log.ToString().Contains( "no window Day7RewardPopup" ) );
+		Assert.Contains( "Day7RewardPopup", Scene.OpenPopupNames );
 
 		// Once rated, level 20 asks no more.
 		PlayerPrefs.SetInt( "RATE20", 1 );
@@ -280,11 +269,18 @@ public class MenuTests
 		Assert.Same( second, Data.GetThemeThatReadyToEnter() );
 
 		// A coin need is checked before the stars.
+		int need = second.requireCoinCount;
 		second.requireCoinCount = 100;
-		Assert.False( second.IsReadyForOpen() );
-		Wallet.Gain( second.id, 1, "buy" );
-		Assert.True( second.IsReadyForOpen() );
-		second.requireCoinCount = 0;
+		try
+		{
+			Assert.False( second.IsReadyForOpen() );
+			Wallet.Gain( second.id, 1, "buy" );
+			Assert.True( second.IsReadyForOpen() );
+		}
+		finally
+		{
+			second.requireCoinCount = need;
+		}
 	}
 	#endregion
 }

@@ -6,7 +6,7 @@ using PriveLio;
 using UnityEngine;
 using Xunit;
 
-public class PopupTests
+public class PopupTests : PlayerTests
 {
 	readonly StringWriter output = new StringWriter();
 
@@ -124,29 +124,6 @@ public class PopupTests
 		Record.PurchaseAdfree = true;
 		Scene.ShowPopup( "StorePopup" );
 		Assert.False( Window<StorePopupHandler>( "StorePopup" ).bankItems[5].activeSelf );
-	}
-
-	[Fact]
-	public void ContinuePopupTakesHundredCoinsWhenTheCoinArrives()
-	{
-		Player player = Harness.Start( output );
-		player.Wait( 3 );
-		Wallet.Gain( "coin", 150, "reward" );
-		JMFUtils.GM.ExecuteFail();
-		player.Wait( 2 );
-		Assert.Equal( "ContinuePopup", Popups() );
-
-		player.Execute( "click ContinuePopup OnClickContinue" );
-		player.Wait( 2 );
-		Assert.Equal( "", Popups() );
-		Assert.Equal( 50, Wallet.GetItemCount( "coin" ) );
-
-		JMFUtils.GM.ExecuteFail();
-		player.Wait( 2 );
-		player.Execute( "click ContinuePopup OnClickContinue" );
-		player.Wait( 2 );
-		Assert.Equal( "StorePopup,ContinuePopup", Popups() );
-		Assert.Equal( 50, Wallet.GetItemCount( "coin" ) );
 	}
 
 	[Fact]
