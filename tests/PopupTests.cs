@@ -127,6 +127,20 @@ public class PopupTests : PlayerTests
 	}
 
 	[Fact]
+	public void ContinuePopupWithTooFewCoinsOpensTheStore()
+	{
+		Player player = Harness.Start( output );
+		player.Wait( 3 );
+		Wallet.Gain( "coin", 99, "reward" );
+		JMFUtils.GM.ExecuteFail();
+		player.Wait( 2 );
+		player.Execute( "click ContinuePopup OnClickContinue" );
+		player.Wait( 2 );
+		Assert.Equal( "StorePopup,ContinuePopup", Popups() );
+		Assert.Equal( 99, Wallet.GetItemCount( "coin" ) );
+	}
+
+	[Fact]
 	public void StarJamChestOpensAndClaimsTwentyStars()
 	{
 		Player player = StartSaved( 0, 6 );
@@ -283,14 +297,9 @@ public class PopupTests : PlayerTests
 	[Fact]
 	public void CoinsLeaveTheWalletExactlyWhenTheCoinLands()
 	{
-		Player player = StartSaved( 0, 6, () => Wallet.Gain( "coin", 199, "reward" ) );
+		Player player = StartSaved( 0, 6, () => Wallet.Gain( "coin", 200, "reward" ) );
 		player.Execute( "click MainScene OnClickPlay" );
 		player.Execute( "click ReadyPopup OnClickLineBreaker" );
-		player.Execute( "click BuyPopup OnClickBuy" );
-		Assert.Equal( "StorePopup,BuyPopup,ReadyPopup", Popups() );
-		player.Execute( "back" );
-
-		Wallet.Gain( "coin", 1, "reward" );
 		Scene.Windows.First( w => w.name == "BuyPopup" ).SendMessage( "OnClickBuy", null );
 		Assert.Equal( 200, Wallet.GetItemCount( "coin" ) );
 		Assert.Equal( 3, Wallet.GetItemCount( "ready_line" ) );
