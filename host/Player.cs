@@ -95,11 +95,31 @@ public class Player
 		}
 	}
 
-	/// <summary>A tap on a button of the window: tk2d's click sends the method to the window, with the named item where it takes one.</summary>
+	/// <summary>
+	/// A tap on a button of the window, as the device takes it: the window's button for the method
+	/// (named or labelled NAME among look-alikes) is pressed, and a hidden or disabled one, or any
+	/// while the window manager is locked, is refused. A blank window's unwritten button sends the
+	/// method to the window as tk2d's click would, with the named item where it takes one.
+	/// </summary>
 	public void Click( string window, string method, string name = null )
 	{
 		GameObject root = Scene.Windows.FirstOrDefault( w => w.name == window );
 		if( root == null ) throw new InvalidOperationException( window + " is not open" );
+		if( Scene.IsLocked )
+		{
+			output.WriteLine( window + " " + method + ": not shown (the screen is locked while a transition is under way)" );
+			return;
+		}
+		tk2dUIItem[] buttons = root.GetComponentsInChildren<tk2dUIItem>( true ).Where( b => b.SendMessageOnClickMethodName == method )
+			.Concat( root.GetComponentsInChildren<tk2dUIToggleButton>( true ).Where( t => t.SendMessageOnToggleMethodName == method ).Select( t => t.uiItem ) ).ToArray();
+		if( buttons.Length > 0 )
+		{
+			tk2dUIItem button = buttons.FirstOrDefault( b => name == null || b.gameObject.name == name ) ?? buttons.FirstOrDefault( b => Label( b ) == name );
+			if( button == null ) throw new InvalidOperationException( window + " has no button " + name + " for " + method );
+			if( button.SimulateClick() ) Wait( 0.5f );
+			else output.WriteLine( window + " " + method + ": not shown" );
+			return;
+		}
 		MethodInfo m = root.GetComponents<MonoBehaviour>().Select( c => Find( c.GetType(), method ) ).FirstOrDefault( x => x != null );
 		if( m == null ) throw new InvalidOperationException( window + " has no " + method );
 		object arg = null;
@@ -112,8 +132,6 @@ public class Player
 			if( item == null && typeof( Component ).IsAssignableFrom( ps[0].ParameterType ) )
 				item = root.transform.Find( name ?? method )?.GetComponent( ps[0].ParameterType );
 			if( item == null ) throw new InvalidOperationException( window + " has no " + ps[0].ParameterType.Name + " " + name );
-			tk2dUIToggleButton toggle = item as tk2dUIToggleButton;
-			if( toggle != null ) toggle.IsOn = !toggle.IsOn;
 			arg = item;
 		}
 		root.SendMessage( method, arg, SendMessageOptions.DontRequireReceiver );

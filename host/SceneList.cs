@@ -23,17 +23,40 @@ public static class SceneList
 			PlayOverlayHandler overlay = go.GetComponent<PlayOverlayHandler>();
 			foreach( ItemButton extra in overlay.itemButtons.Skip( 5 ) ) Object.Destroy( extra.gameObject );
 			overlay.itemButtons = overlay.itemButtons.Take( 5 ).ToArray();
-			// They sit in a row under the board, with their toggles, not over its centre cell.
-			tk2dUIToggleButton[] toggles = { overlay.spoonItem, overlay.plusMove, overlay.removeColor, overlay.vertMarsh, overlay.horizonMarsh };
+			// They sit in a row under the board, not over its centre cell; each is its item's toggle,
+			// on the collider that a locked item turns off.
+			tk2dUIToggleButton[] toggles = overlay.itemButtons.Select( b => b.GetComponent<tk2dUIToggleButton>() ).ToArray();
+			overlay.spoonItem = toggles[0]; overlay.plusMove = toggles[1]; overlay.removeColor = toggles[2]; overlay.vertMarsh = toggles[3]; overlay.horizonMarsh = toggles[4];
+			string[] toggled = { "OnClickSpoon", "OnClickPlusMove", "OnClickRemoveColor", "", "" };
 			for( int i = 0; i < overlay.itemButtons.Length; i++ )
 			{
 				overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
-				overlay.itemButtons[i].transform.localPosition = toggles[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
+				overlay.itemButtons[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
+				toggles[i].uiItem = toggles[i].GetComponent<tk2dUIItem>();
+				toggles[i].sendMessageTarget = go;
+				toggles[i].SendMessageOnToggleMethodName = toggled[i];
 			}
 			break;
 		case "MainScene":
 			// The level-map button is art: a sprite shows it.
-			go.GetComponent<MainSceneHandler>().levelSceneBtn.GetComponent<tk2dSprite>().spriteName = "btn_map";
+			GameObject map = go.GetComponent<MainSceneHandler>().levelSceneBtn;
+			map.GetComponent<tk2dSprite>().spriteName = "btn_map";
+			Button( map, "OnClickLevelScene", go );
+			break;
+		case "ReadyPopup":
+			// Each booster's button (whose collider a gifted one turns off) sits under its shown icon,
+			// the video button under the offer.
+			ReadyPopupHandler ready = go.GetComponent<ReadyPopupHandler>();
+			string[] boosters = { "OnClickLineBreaker", "OnClickPlusMoves", "OnClickColorChange" };
+			for( int i = 0; i < 3; i++ )
+			{
+				ready.collider[i].transform.SetParent( ready.itemsOn[i].transform, false );
+				Button( ready.collider[i].gameObject, boosters[i], go );
+			}
+			Button( ready.rewardParent.transform.Find( "videoBtn" ).gameObject, "OnClickShowVideo", go );
+			break;
+		case "ContinuePopup":
+			Button( go.GetComponent<ContinuePopupHandler>().rewardParent.transform.Find( "videoBtn" ).gameObject, "OnClickVideoAd", go );
 			break;
 		case "LevelScene":
 			// The map's level button (a prefab in the theme widget's prefab) takes its own taps and
@@ -77,18 +100,27 @@ public static class SceneList
 		}
 	}
 
+	/// <summary>A button on the object that sends method to the window when tapped.</summary>
+	static void Button( GameObject on, string method, GameObject window )
+	{
+		tk2dUIItem item = on.GetComponent<tk2dUIItem>();
+		item.SendMessageOnClickMethodName = method;
+		item.sendMessageTarget = window;
+	}
+
 	static FieldInfo Field( string name ) { return typeof( LevelWidgetHandler ).GetField( name, BindingFlags.Instance | BindingFlags.NonPublic ); }
 	static void Set( LevelWidgetHandler level, string name, object value ) { Field( name ).SetValue( level, value ); }
 
-	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark (c cracker, v vine, u bowl, ? mystery); L and its hits a leaf, "St" a stone, "##" where there is no cell.</summary>
+	/// <summary>Two letters a cell: colour (R Y G B O) or kind, then the special mark (c cracker, v vine, u bowl, ? mystery, * lit); L and its hits a leaf, "St" a stone, "##" where there is no cell.</summary>
 	public static string CellCode( Board b )
 	{
 		if( b != null && b.PND is StonePanel ) return "St";
 		if( b == null || b.PND is EmptyPanel ) return "##";
 		if( !b.IsFilled ) return "..";
 		string colour = b.ColorIndex >= 0 && b.ColorIndex < 5 ? "RYGBO"[b.ColorIndex].ToString() : "?";
-		// A piece under vine can't be chained, whatever it is.
+		// A piece under vine can't be chained, whatever it is; a lit one (the hint) shows a star.
 		if( b.VineInfo >= 0 ) return colour + "v";
+		if( b.Piece.GO.GetComponent<Block>().glowLight.enabled ) return colour + "*";
 		switch( b.PD )
 		{
 		case HorizontalPiece _: return colour + "-";

@@ -301,7 +301,7 @@ public class BoardTests
 
 		// None held: the toggle opens BuyPopup and the board waits; coins buy three.
 		Wallet.Gain( "coin", 200, "iap" );
-		player.Execute( "click PlayOverlay OnClickSpoon spoonItem" );
+		player.Execute( "click PlayOverlay OnClickSpoon" );
 		Assert.Equal( new[] { "BuyPopup" }, Scene.OpenPopupNames );
 		Drag( player, Chain( 3 ) );
 		Assert.Equal( 0, GM.Moves );
@@ -309,15 +309,19 @@ public class BoardTests
 		player.Wait( 2 );
 		Assert.Equal( "3", overlay.itemButtons[(int)PLAY_ITEM_TYPE.SPOON].itemCount.text );
 
-		player.Execute( "click PlayOverlay OnClickSpoon spoonItem" );
+		player.Execute( "click PlayOverlay OnClickSpoon" );
 		player.Execute( "tap 1,1" );
 		player.Wait( 1 );
 		Assert.Equal( 50, GM.Score );
 		Assert.Equal( 2, Wallet.GetItemCount( "spoon" ) );
 		Assert.Equal( "2", overlay.itemButtons[(int)PLAY_ITEM_TYPE.SPOON].itemCount.text );
 
+		// A player who has unlocked the others (later levels do) taps them.
+		PlayerRecord record = DataContainer<Root>.Data.gameData.record;
+		record.PlusMoveUnlocked = record.RemoveColorUnlocked = true;
+		foreach( ItemButton button in overlay.itemButtons ) button.Reset();
 		Wallet.Gain( "plusmove", 1, "buy" );
-		player.Execute( "click PlayOverlay OnClickPlusMove plusMove" );
+		player.Execute( "click PlayOverlay OnClickPlusMove" );
 		player.Execute( "tap 1,1" );
 		Assert.Equal( GM.CurrentLevel.allowedMoves + 5, GM.AllowedMoves );
 		Assert.Equal( 0, Wallet.GetItemCount( "plusmove" ) );
@@ -325,7 +329,7 @@ public class BoardTests
 		Wallet.Gain( "removecolor", 1, "buy" );
 		int colour = GM[2, 2].ColorIndex;
 		int same = GM.GetSameColorList( GM[2, 2] ).Count;
-		player.Execute( "click PlayOverlay OnClickRemoveColor removeColor" );
+		player.Execute( "click PlayOverlay OnClickRemoveColor" );
 		player.Execute( "tap 2,2" );
 		player.Wait( 2 );
 		Assert.Equal( 50 + 50 * same, GM.Score );
@@ -338,6 +342,9 @@ public class BoardTests
 	public void StartBoostersGiveLinesMovesAndAColourChange()
 	{
 		Player player = StartLevelOne();
+		// Boosters show from level 7: the player has cleared up to level 7, so level 8 is offered.
+		PlayerPrefs.SetInt( "LATESTTHEME.A", 0 );
+		PlayerPrefs.SetInt( "LATESTLEVEL.A", 6 );
 		player.Execute( "click PlayOverlay OnClickExit" );
 		player.Execute( "click PausePopup OnClickQuit" );
 		player.Execute( "click MainScene OnClickPlay" );
@@ -350,7 +357,7 @@ public class BoardTests
 		player.Wait( 3 );
 
 		Assert.Equal( 2, GM.Boards.Count( b => b.PD is HorizontalPiece || b.PD is VerticalPiece ) );
-		Assert.Equal( 25, GM.AllowedMoves );
+		Assert.Equal( 30, GM.AllowedMoves );
 		Assert.Equal( 4, GM.Boards.Select( b => b.ColorIndex ).Distinct().Count() );
 		Assert.Equal( 0, Wallet.GetItemCount( "ready_line" ) );
 		Assert.Empty( PlayerLoop.Errors );

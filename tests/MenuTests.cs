@@ -106,6 +106,24 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void AHiddenButtonOrALockedScreenTakesNoTap()
+	{
+		StringWriter output = new StringWriter();
+		Player player = Harness.Start( output );
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
+		player.Execute( "click MainScene OnClickLevelScene" );
+		Assert.Contains( "MainScene OnClickLevelScene: not shown", output.ToString() );
+
+		// The testers' switch shows it, but a scene's fade holds the screen.
+		player.Execute( "pref PriveLio.Profile.EnableCheat 1" );
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.START );
+		SceneTransition.SceneAnimation( null );
+		player.Execute( "click MainScene OnClickLevelScene" );
+		Assert.Contains( "not shown (the screen is locked", output.ToString() );
+		Assert.Equal( "MainScene", Scene.CurrentSceneName );
+	}
+
+	[Fact]
 	public void LevelMapShowsStarsAndLocksAndStartsAnOpenedLevel()
 	{
 		StringWriter output = new StringWriter();

@@ -24,8 +24,8 @@ public static class BMPool
 	#region Molds
 	/// <summary>
 	/// Names the component the item called name carries (the prefab's component), so an untyped
-	/// GetItem(name) makes the right object. Not the maker's API: the game's definitions and the
-	/// host register their molds here.
+	/// GetItem(name) makes the right object. Not the maker's API: the game's definitions register
+	/// their molds here.
 	/// </summary>
 	public static void Register( string name, Type component )
 	{

@@ -271,7 +271,7 @@ public class Facade<TMediator, TAction, TParam, TName> where TMediator : Compone
 		locked = false;
 	}
 
-	/// <summary>Between Lock and Unlock; the host refuses taps meanwhile.</summary>
+	/// <summary>Between Lock and Unlock; the host refuses clicks on buttons meanwhile.</summary>
 	public static bool IsLocked
 	{
 		get { return Alive && locked; }

@@ -1,5 +1,6 @@
 // Stand-in for tk2d's tk2dUIItem and tk2dUIBaseItemControl: a button that raises its events and sends its click message when pressed.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
@@ -20,14 +21,14 @@ public class tk2dUIItem : MonoBehaviour
 	#region Pressing
 	/// <summary>
 	/// A tap on the button (not engine API; the host presses buttons with it): down, up, click with
-	/// the click message, then release. An inactive button can't be tapped.
+	/// the click message, then release. A hidden or disabled button, or one whose collider is off,
+	/// takes no tap: false.
 	/// </summary>
-	public void SimulateClick()
+	public bool SimulateClick()
 	{
-		if( !isActiveAndEnabled )
+		if( !isActiveAndEnabled || GetComponents<Collider>().Any( c => !c.enabled ) )
 		{
-			Debug.LogWarning( "tk2dUIItem " + name + " is not active; the tap does nothing" );
-			return;
+			return false;
 		}
 		OnDown?.Invoke();
 		OnUp?.Invoke();
@@ -37,6 +38,7 @@ public class tk2dUIItem : MonoBehaviour
 			sendMessageTarget.SendMessage( SendMessageOnClickMethodName, this, SendMessageOptions.RequireReceiver );
 		}
 		OnRelease?.Invoke();
+		return true;
 	}
 	#endregion
 }
