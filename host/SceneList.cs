@@ -30,6 +30,8 @@ public static class SceneList
 				overlay.itemButtons[i].itemType = (PLAY_ITEM_TYPE)i;
 				overlay.itemButtons[i].transform.localPosition = toggles[i].transform.localPosition = new Vector3( i - 2, -5f, 0f );
 			}
+			// The boss's thrown things: the 11 sprites Boss's code indexes.
+			overlay.multiMission.bossAnimator.GetComponent<Boss>().sprites = Enumerable.Range( 0, 11 ).Select( i => new Sprite { name = "sprites" + i } ).ToArray();
 			break;
 		case "MainScene":
 			// The level-map button is art: a sprite shows it.

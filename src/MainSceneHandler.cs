@@ -425,7 +425,6 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		{
 			return;
 		}
-		isClickPlay = true;
 
 		nextLevel = currentLevel;
 		// Before any level has been played, the ready popup offers currentLevel itself.
@@ -436,7 +435,12 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 		{
 			nextLevel = GameData.GetNextLevel();
 		}
-
+		// After the data set's last level there is none: startBtn is hidden, nothing opens.
+		if(nextLevel == null)
+		{
+			return;
+		}
+		isClickPlay = true;
 
 		Scene.QueuePopup( "ReadyPopup",  nextLevel , OnCallbackReadyPopup );
 	}

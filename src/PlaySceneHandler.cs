@@ -361,6 +361,12 @@ public class PlaySceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 				Scene.ChangeTo("MainScene", MAIN_RESULT.PLAYSCENE);
 			}
 			break;
+		case CLEAR_RESULT.REPLAY :
+			{
+				// The way FailPopup's Replay goes: ReadyPopup for the same level.
+				OnCloseFailPopup(FAIL_RESULT.REPLAY);
+			}
+			break;
 		}
 	}
 

@@ -202,7 +202,7 @@ public class GoalTests
 	{
 		StringWriter output = new StringWriter();
 		Player player = StartLevel( output, 37 );
-		Assert.Contains( "txtBossHealth=\"100%\" attacks0[block_red] attacks1[block_green] attacks2[block_blue]", output.ToString() );
+		Assert.Contains( "txtBossHealth=\"100%\" attacks0[block_red] attacks1[block_green] attacks2[block_blue] attacks3[vine]", output.ToString() );
 
 		Assert.Equal( "ClearPopup", Play( player ) );
 		Assert.Equal( 0, Boss.instance.BossPower );
@@ -225,6 +225,27 @@ public class GoalTests
 		player.Execute( "click ContinuePopup OnClickQuit" );
 		Assert.Equal( "FailPopup", string.Join( ",", Scene.OpenPopupNames ) );
 		Assert.False( JMFUtils.GM.CurrentLevel.record.Cleared );
+	}
+
+	[Fact]
+	public void ClearPopupReplayStartsTheSameLevelAfresh()
+	{
+		Player player = StartLevel( new StringWriter(), 31 );
+		GameManager gm = JMFUtils.GM;
+		// No goal and no score to reach: the first move clears it.
+		Board( level => { } );
+		player.Wait( 1f );
+		Assert.Equal( "ClearPopup", Play( player ) );
+
+		player.Execute( "click ClearPopup OnClickReplay" );
+		Assert.Equal( "ReadyPopup", string.Join( ",", Scene.OpenPopupNames ) );
+		player.Execute( "click ReadyPopup OnClickPlay" );
+		player.Wait( 3f );
+		Assert.Equal( 31, gm.CurrentLevel.GlobalIndex );
+		Assert.Equal( 0, gm.Moves );
+		Assert.Equal( 0, gm.Score );
+		Drag( player, BestChain() );
+		Assert.Equal( 1, gm.Moves );
 	}
 	#endregion
 
@@ -280,6 +301,8 @@ public class GoalTests
 			level.isEliminateBowl = true;
 			level.panels[1] = 3 + 10 * 8;                                      // a bowl needing 8 under the chain
 			level.pieces[0] = level.pieces[1] = level.pieces[2] = 1;
+			level.panels[3] = 3 + 10 * 5;                                      // a bowl needing 5 beside it...
+			level.pieces[3] = 52;                                              // ...holding a leaf of two hits
 			level.panels[40] = 3 + 10 * 5;                                     // a bowl needing 5 in row 4
 			level.pieces[48] = level.pieces[49] = level.pieces[50] = 3;        // a green chain in row 5...
 			level.pieces[39] = 13;                                             // ...ending in a horizontal beside the bowl
@@ -290,14 +313,18 @@ public class GoalTests
 
 		Drag( player, new List<Board> { gm[0, 0], gm[1, 0], gm[2, 0] } );
 		Assert.Equal( 5, gm[1, 0].Panel.Durability );
+		Assert.Equal( 1, gm[3, 0].Piece.Durability );
+		Assert.Equal( 5, gm[3, 0].Panel.Durability );
 		Drag( player, new List<Board> { gm[5, 5], gm[4, 5], gm[3, 5], gm[3, 4] } );
 		Assert.False( gm[4, 4].PND is WoodenBowlPanel );
-		Assert.Equal( new List<int> { 1 }, remain );
+		Assert.Equal( new List<int> { 2 }, remain );
 		Assert.False( gm.IsClearedLevel( gm.CurrentLevel ) );
 	}
 
-	[Fact]
-	public void BossReadiesAndThrowsEveryFewMovesAndPlayGoesOn()
+	[Theory]
+	[InlineData( 1, 8 )]   // vine, which spreads
+	[InlineData( 0, 3 )]   // crackers
+	public void BossReadiesAndThrowsEveryFewMovesAndPlayGoesOn( int thrown, int least )
 	{
 		Player player = StartLevel( new StringWriter(), 37 );
 		GameManager gm = JMFUtils.GM;
@@ -307,7 +334,7 @@ public class GoalTests
 			level.attackTypeCount = 1;
 			level.attackBossList = new[] { 0 };
 			level.attackPerMove = 2;
-			level.bossAttackInfo = new[] { 2, 1, 0, 0 };   // vine
+			level.bossAttackInfo = new[] { 2, thrown, 0, 0 };
 			level.bossAttackCount = 3;
 		} );
 		player.Wait( 1f );
@@ -318,8 +345,32 @@ public class GoalTests
 			Assert.Equal( move, gm.Moves );
 			Assert.Equal( move % 2 == 1 ? BOSS_STATE.READY : BOSS_STATE.IDLE, Boss.instance.bossState );
 		}
-		Assert.True( gm.Boards.Count( b => b.VineInfo >= 0 ) >= 8 );
+		Assert.True( gm.Boards.Count( b => Math.Max( b.VineInfo, b.ShadedDurability ) >= 0 ) >= least );
 		Assert.Equal( 100, Boss.instance.BossPower );
+	}
+
+	[Fact]
+	public void BreakingAWeaponThatIsNoFruitHitsTheBoss()
+	{
+		Player player = StartLevel( new StringWriter(), 37 );
+		GameManager gm = JMFUtils.GM;
+		Board( level =>
+		{
+			level.isBossGame = true;
+			level.attackTypeCount = 3;
+			level.attackBossList = new[] { 5, 6, 8 };                  // leaf, cracker, vine
+			level.pieces[0] = level.pieces[1] = level.pieces[2] = 1;   // red chain on the bottom row
+			level.pieces[3] = 51;                                       // a leaf of one hit beside it
+			level.pieces[11] = 52;                                      // a leaf of two hits above it
+			level.shaded[10] = 1;                                       // a cracker above it
+			level.vine[9] = 0;                                          // vine above it
+		} );
+		player.Wait( 1f );
+		Drag( player, new List<Board> { gm[0, 0], gm[1, 0], gm[2, 0] } );
+		player.Wait( 2f );
+
+		// The leaf that stays and the red fruits (no weapon here) don't hit.
+		Assert.Equal( 97, Boss.instance.BossPower );
 	}
 	#endregion
 }

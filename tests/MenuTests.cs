@@ -77,6 +77,21 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void MainSceneAfterTheLastLevelOpensNoReadyPopup()
+	{
+		Player player = Harness.Start( new StringWriter() );
+		Clear( 40, 1 );
+		Scene.ChangeTo( "MainScene", MAIN_RESULT.PLAYSCENE );
+		player.Wait( 4 );
+		// The rating and the daily reward come first; the reward, taken, asks for the next level.
+		player.Execute( "back" );
+		player.Execute( "back" );
+
+		Assert.Empty( Scene.OpenPopupNames );
+		Assert.Empty( PlayerLoop.Errors );
+	}
+
+	[Fact]
 	public void MainSceneAsksForARatingAtLevelTwentyAndChecksTheDailyReward()
 	{
 		StringWriter output = new StringWriter(), log = new StringWriter();

@@ -357,7 +357,7 @@ public class Board
 		State = STATE.WAIT_DESTROY;
 		GM.Delay(delay, () =>
 		{
-			DoHit(isByMatch, power, false);
+			HitBossWithWhatGoes(() => DoHit(isByMatch, power, false));
 			pendingHits--;
 			if (pendingHits <= 0)
 			{
@@ -372,7 +372,7 @@ public class Board
 	/// </summary>
 	public void ItemHit()
 	{
-		DoHit(false, IsFilled ? piece.PD.BasePerformPower : PERFORMPOWER.NONE, true);
+		HitBossWithWhatGoes(() => DoHit(false, IsFilled ? piece.PD.BasePerformPower : PERFORMPOWER.NONE, true));
 	}
 
 	/// <summary>
@@ -385,7 +385,7 @@ public class Board
 		State = STATE.WAIT_DESTROY;
 		GM.Delay(delay, () =>
 		{
-			SplashHit();
+			HitBossWithWhatGoes(SplashHit);
 			pendingHits--;
 			if (pendingHits <= 0)
 			{
@@ -452,6 +452,25 @@ public class Board
 		if (ShadedDurability >= 0)
 		{
 			ShadedDurability--;
+		}
+	}
+
+	/// <summary>
+	/// Runs a hit; each of the boss's weapons after the fruits (Mission.GetAttackSpriteName: leaf,
+	/// cracker, stone, vine, ant, crater) that it takes off the cell hits the boss.
+	/// </summary>
+	void HitBossWithWhatGoes(Action hit)
+	{
+		Func<bool[]> held = () => new[] { PD is LeafPiece, ShadedDurability >= 0, PND is StonePanel, VineInfo >= 0, PD is AntPiece, PND is LarvaHolePanel };
+		bool[] before = held();
+		hit();
+		bool[] after = held();
+		for (int i = 0; i < before.Length; i++)
+		{
+			if (before[i] && !after[i])
+			{
+				GM.HitBossWith(Mission.GetAttackSpriteName[(int)PIECE_COLOR.none + i], Position);
+			}
 		}
 	}
 

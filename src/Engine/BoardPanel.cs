@@ -103,7 +103,9 @@ public class BoardPanel
 
 		if (amount < 0)
 		{
-			amount = previewData is int ? (int)previewData : (isByMatch ? 1 : LINE_FILL);
+			// Preview counts a bowl's fill (the chain through it, 5 a line across it); a hit it did
+			// not count (a splash beside the piece in the bowl) adds none.
+			amount = previewData is int ? (int)previewData : (isByMatch ? 1 : 0);
 		}
 		previewData = null;
 
@@ -151,5 +153,4 @@ public class BoardPanel
 	}
 
 	const float PANEL_Z = 1f;
-	const int LINE_FILL = 5;
 }

@@ -341,18 +341,17 @@ public partial class GameManager
 	}
 
 	/// <summary>
-	/// On a boss level, a cleared fruit that is one of the boss's weaknesses flies at it and hits.
+	/// On a boss level, a thing gone (a cleared fruit, a broken leaf, cracker, ...) whose sprite is
+	/// one of the boss's weaknesses flies at it from position and hits.
 	/// </summary>
-	public void HitBossWith(GamePiece piece)
+	public void HitBossWith(string sprite, Vector3 position)
 	{
-		Debugger.Assert(piece != null, "GameManager.HitBossWith : piece is null.");
-		if (CurrentLevel == null || !CurrentLevel.isBossGame || piece.GO == null || playOverlayHandler == null) return;
-		var sr = piece.GO.GetComponent<SpriteRenderer>();
-		if (sr == null || sr.sprite == null || !playOverlayHandler.IsContainAttackWeapon(sr)) return;
+		Debugger.Assert(sprite != null, "GameManager.HitBossWith : sprite is null.");
+		if (CurrentLevel == null || !CurrentLevel.isBossGame || playOverlayHandler == null || !playOverlayHandler.multiMission.IsContainAttackWeapon(sprite)) return;
 
 		var fly = BMPool.GetItem<SpriteRenderer>("GainedMissionItem");
-		fly.sprite = sr.sprite;
-		fly.transform.position = piece.Position;
+		fly.sprite = SpriteOf(sprite);
+		fly.transform.position = position;
 		playOverlayHandler.AnimateBossMission(fly.gameObject, () => JMFRelay.FireOnHitBoss());
 	}
 

@@ -183,7 +183,7 @@ public class WoodenBowlPanel : PanelDefinition
 	public override bool OnHit(BoardPanel panel, bool isByMatch, int amount)
 	{
 		Debugger.Assert(panel != null, "WoodenBowlPanel.OnHit : panel is null.");
-		panel.Durability -= Mathf.Max(1, amount);
+		panel.Durability -= amount;
 		// Full: marked below zero so callers see it broke.
 		if (panel.Durability <= 0) panel.Durability = -1;
 		return true;

@@ -186,7 +186,8 @@ public class NormalPiece : PieceDefinition
 	public override int FireOnPieceDestroy(GamePiece piece, bool isByMatch)
 	{
 		Debugger.Assert(piece != null, "NormalPiece.FireOnPieceDestroy : piece is null.");
-		GM.HitBossWith(piece);
+		// Its sprite is named as its object (FireOnPieceCreate).
+		GM.HitBossWith(piece.GO.name, piece.Position);
 		return 0;
 	}
 }
