@@ -36,6 +36,8 @@ public static class SceneList
 				toggles[i].sendMessageTarget = go;
 				toggles[i].SendMessageOnToggleMethodName = toggled[i];
 			}
+			// The boss's thrown things: the 11 sprites Boss's code indexes.
+			overlay.multiMission.bossAnimator.GetComponent<Boss>().sprites = Enumerable.Range( 0, 11 ).Select( i => new Sprite { name = "sprites" + i } ).ToArray();
 			break;
 		case "MainScene":
 			// The level-map button is art: a sprite shows it.
