@@ -51,11 +51,11 @@ public class AntPump : GamePump
                 continue;
             }
            	Board bd = randomBoards[r];
-            // boards holds the cells already claimed by earlier ants this turn. Only one reroll is
-            // made.
+            // boards holds the cells already claimed by earlier ants this turn. A claimed pick is
+            // rerolled once among the cells no earlier ant claimed.
             if(boards.Contains(bd))
             {
-                randomBoards.RemoveAt(r);
+                randomBoards.RemoveAll(boards.Contains);
                 r = UnityEngine.Random.Range(0,randomBoards.Count);
                 if(randomBoards.Count == 0)
                 {

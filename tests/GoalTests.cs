@@ -161,6 +161,21 @@ public class GoalTests : PlayerTests
 		Assert.Equal( "ClearPopup", Play( player ) );
 		Assert.Equal( 0, Ant.TotalCount );
 		Assert.Contains( "collectCount=\"0\"", output.ToString() );
+
+		// Played again on three ants whose only ways out are two cells: the last one stays rather than share one.
+		player.Execute( "click ClearPopup OnClickReplay" );
+		player.Execute( "click ReadyPopup OnClickPlay" );
+		player.Wait( 3f );
+		Board( level =>
+		{
+			level.isEliminateAnt = true;
+			level.pieces[0] = level.pieces[2] = level.pieces[10] = 61;         // ants at (0,0), (2,0) and (1,1)
+			level.panels[1] = level.panels[3] = level.panels[19] = 5;          // walls at (1,0), (3,0) and (1,2)
+			level.pieces[72] = level.pieces[73] = level.pieces[74] = 1;        // a red chain on the top row
+		} );
+		player.Wait( 1f );
+		Drag( player, new List<Board> { JMFUtils.GM[0, 8], JMFUtils.GM[1, 8], JMFUtils.GM[2, 8] } );
+		Assert.Equal( 3, Cells<AntPiece>().Count );
 	}
 
 	[Fact]
