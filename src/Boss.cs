@@ -121,6 +121,12 @@ public class Boss : MonoBehaviour
             return attackCount > 0 ? true : false;
         });
 
+        // With no cell to throw at, no throw calls back, so the attack ends here.
+        if (targetList.Count == 0 && callback != null)
+        {
+            callback();
+        }
+
         for (int i = 0; i < targetList.Count; i++)
         {
             SpriteRenderer block = BMPool.GetItem<SpriteRenderer>("GainedMissionItem");

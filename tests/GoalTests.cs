@@ -337,9 +337,10 @@ public class GoalTests : PlayerTests
 	}
 
 	[Theory]
-	[InlineData( 1, 8 )]   // vine, which spreads
-	[InlineData( 0, 3 )]   // crackers
-	public void BossReadiesAndThrowsEveryFewMovesAndPlayGoesOn( int thrown, int least )
+	[InlineData( 1, 8, 0 )]   // vine, which spreads
+	[InlineData( 0, 3, 0 )]   // crackers
+	[InlineData( 0, 3, 3 )]   // crackers onto a board full of them: no cell to throw at
+	public void BossReadiesAndThrowsEveryFewMovesAndPlayGoesOn( int thrown, int least, int cracker )
 	{
 		Player player = StartLevel( new StringWriter(), 37 );
 		GameManager gm = JMFUtils.GM;
@@ -351,6 +352,7 @@ public class GoalTests : PlayerTests
 			level.attackPerMove = 2;
 			level.bossAttackInfo = new[] { 2, thrown, 0, 0 };
 			level.bossAttackCount = 3;
+			for( int i = 0; i < Data.Level.CELL_COUNT; i++ ) level.shaded[i] = cracker;
 		} );
 		player.Wait( 1f );
 		for( int move = 1; move <= 16; move++ )
