@@ -458,8 +458,8 @@ public class GamePiece
 
         State = STATE.DROP;
 
-        // Tween ids are the instance id plus an offset: +0 the move, +1 finished and +2 killed
-        // before a new drop starts.
+        // Tween ids are the instance id plus an offset: +0 the move, +1 finished and +2 (the landing
+        // bounce) killed before a new drop starts.
         if (DOTween.IsTweening(GO.GetInstanceID()+1))
         {
             DOTween.Complete(GO.GetInstanceID()+1);
@@ -492,7 +492,7 @@ public class GamePiece
                 startTween.OnComplete(() =>
                 {
                     velocity = GM.startVelocity;
-                    var sequence = DOTween.Sequence();
+                    var sequence = DOTween.Sequence().SetId(pieceTransform.gameObject.GetInstanceID() + 2);
                     // Bounce height is a fraction of the cell size, played up and back by the two
                     // yoyo loops.
                     var endPos = targetPos + Vector3.up * GM.Size * GM.bounceRatio;
@@ -745,6 +745,11 @@ public class GamePiece
             if (DOTween.IsTweening(go.GetInstanceID() + 1))
             {
                 DOTween.Kill(go.GetInstanceID() + 1, false);
+            }
+
+            if (DOTween.IsTweening(go.GetInstanceID() + 2))
+            {
+                DOTween.Kill(go.GetInstanceID() + 2, false);
             }
 
             BMPool.Abandon(go);

@@ -95,6 +95,25 @@ public class BoardTests : PlayerTests
 		Assert.Equal( "19", Text( "PlayOverlay", "textMesh" ) );
 		Assert.Equal( "60", Text( "PlayOverlay", "scoreLabel" ) );
 		Assert.All( GM.Boards, b => Assert.True( b.IsFilled ) );
+
+		// A square from the top row: the fruit that falls into its first cell lands and, still bouncing,
+		// falls on into the last one; it rests only once it is there.
+		Board[] square = { GM[0, 8], GM[1, 8], GM[1, 7], GM[0, 7] };
+		foreach( Board b in square ) b.ResetPiece( GM.GetPieceType<NormalPiece>(), 0 );
+		GamePiece fallen = GM[0, 8].Piece;
+		foreach( Board b in square )
+		{
+			Input.MovePointer( b.Position );
+			if( b == square[0] ) Input.Press();
+			player.Wait( Player.FrameStep * 3 );
+		}
+		Input.Lift();
+		for( int frame = 0; frame < 30; frame++ )
+		{
+			player.Wait( Player.FrameStep );
+			Assert.True( fallen.GO == null || !fallen.IsStable || fallen.Position == fallen.Owner.Position, "frame " + frame );
+		}
+		Assert.Equal( GM[0, 7], fallen.Owner );
 		Assert.Empty( PlayerLoop.Errors );
 	}
 
