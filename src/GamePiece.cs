@@ -596,11 +596,11 @@ public class GamePiece
     {
         if (_isOn) {
             isLightOn = true;
-            // isLightOn is set here but never cleared by turning the highlight off.
             ScaleUp();
         }
         else
         {
+            isLightOn = false;
             ScaleDown();
         }
         if(glowLight != null) glowLight.enabled = _isOn;
