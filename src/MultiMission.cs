@@ -1000,11 +1000,10 @@ public class MultiMission : MonoBehaviour
 		// scales. The instance ID is used as the tween id to make this possible.
 		HOTween.Complete(go.GetInstanceID());
 		
-		// The object scales up to 1.5 over two restarting loops, so it snaps back to its starting
-		// scale.
+		// The object scales up to 1.5 and back over two yoyo loops, so it ends at its starting scale.
 		TweenParms parms = new TweenParms().Prop("localScale", Vector3.one*1.5f)
 			.IntId(go.GetInstanceID())
-				.Loops(2, LoopType.RestartFromBeginning)
+				.Loops(2, LoopType.Yoyo)
 					.Ease(EaseType.EaseOutBack);
 		
 		return HOTween.To(go.transform, 0.2f, parms ); 

@@ -107,6 +107,8 @@ public class GoalTests : PlayerTests
 		StringWriter output = new StringWriter();
 		Player player = StartLevel( output, 31 );
 		Assert.Contains( "collectCount=\"12\"", output.ToString() );
+		Transform counter = UnityEngine.Object.FindObjectOfType<MultiMission>().collectCount.transform;
+		Vector3 scale = counter.localScale;
 		List<Point> vine = JMFUtils.GM.Boards.Where( b => b.VineInfo >= 0 ).Select( b => b.PT ).ToList();
 		Drag( player, BestChain() );
 		Assert.NotEqual( vine, JMFUtils.GM.Boards.Where( b => b.VineInfo >= 0 ).Select( b => b.PT ).ToList() );
@@ -114,6 +116,8 @@ public class GoalTests : PlayerTests
 		Assert.Equal( "ClearPopup", Play( player ) );
 		Assert.Equal( 0, JMFUtils.GM.ShadedCount );
 		Assert.Contains( "collectCount=\"0\"", output.ToString() );
+		// The counter's pulse at each change ends at the scale it began with.
+		Assert.Equal( scale, counter.localScale );
 		Assert.True( JMFUtils.GM.CurrentLevel.record.Cleared );
 	}
 
