@@ -45,7 +45,7 @@ public class MarshmallowEffect : BMRecycler
 
 	IEnumerator coDoneAnimate()
 	{
-		yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length + animator.GetCurrentAnimatorStateInfo(0).normalizedTime - 1f );
+		yield return new WaitForSeconds(animator.GetCurrentAnimatorStateInfo(0).length * (1f - animator.GetCurrentAnimatorStateInfo(0).normalizedTime) );
 		// Returns the object to the pool only if the animator is still in the jump state after the
 		// wait.
 		if( animator.GetCurrentAnimatorStateInfo(0).IsName("jump") )
