@@ -21,7 +21,7 @@ public class DashBound : MonoBehaviour {
 		float border = (blockScale * this.border) * 0.01f;
 		float round = (blockScale * this.round) * 0.01f;
 		float lineWidth = (blockScale * this.lineWidth) * 0.01f;
-		float lineUVScale = 3.0f;
+		float lineUVScale = this.lineUVScale;
 		// The previous mesh is destroyed before building a new one, so repeated calls do not pile
 		// up meshes.
 		if(mesh != null) {
@@ -47,7 +47,7 @@ public class DashBound : MonoBehaviour {
 		// round 7 give 0.14.
 		float round = (rc.width * this.round) * 0.01f;
 		float lineWidth = (blockScale * this.lineWidth) * 0.01f;
-		float lineUVScale = 3.0f;
+		float lineUVScale = this.lineUVScale;
 		if(mesh != null) {
 			DestroyImmediate(mesh, true);
 			mesh = null;

@@ -56,7 +56,7 @@ public class EffectStar : MonoBehaviour {
 				alpha = (TARGET_TICK - tick) / 0.02f;
 				if(alpha > 1) 	alpha = 1;
 			} else if(tick < 0.02f) {
-				alpha = (0.02f - tick) / 0.02f;
+				alpha = tick / 0.02f;
 				if(alpha > 1) 	alpha = 1;
 			}
 			tick -= Time.deltaTime;

@@ -40,13 +40,13 @@ public class StunParticle : BMRecycler
             angles[i] += Time.deltaTime * 3.0f;
         }
 
-        // Subtracting 360 from all angles together keeps the values small without changing their
-        // spacing.
+        // Subtracting a full turn (2 pi) from all angles together keeps the values small without
+        // moving the stars.
         if(angles[0] > 360.0f)
         {
             for(int i = 0; i < angles.Length; ++i)
             {
-                angles[i] -= 360.0f;
+                angles[i] -= Mathf.PI * 2.0f;
             }
         }
     }

@@ -77,11 +77,12 @@ public class TimeOrMove : UnityEngine.MonoBehaviour
         if( remainMove <= WARNING_MOVE_AMOUNT && JMFUtils.GM.State != JMF_GAMESTATE.BONUS )
 		{
 			textMesh.color = UnityEngine.Color.red;
-			AnimateWarring( textMesh.gameObject );
+			if( !isAniWarring )
+				AnimateWarring( textMesh.gameObject );
             BMSoundHelper.Play("alert5move_v2");
 
-            // Set on every update at or below 5, so the pulse tween is started again each move
-            // while the alert sound plays.
+            // The pulse is started only once; later updates at or below 5 leave the running tween
+            // alone while the alert sound plays again.
             isAniWarring = true;
         }
         else

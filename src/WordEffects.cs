@@ -61,7 +61,7 @@ public class WordEffects : BMRecycler
 	/// Waits for the current clip to play through, then returns the object to the pool.
 	/// </summary>
 	IEnumerator coWaitAni() {
-		yield return new WaitForSeconds (animator.GetCurrentAnimatorStateInfo (0).length + animator.GetCurrentAnimatorStateInfo (0).normalizedTime);
+		yield return new WaitForSeconds (animator.GetCurrentAnimatorStateInfo (0).length * (1f - animator.GetCurrentAnimatorStateInfo (0).normalizedTime));
 
         BMPool.Abandon(this.gameObject);
 	}
