@@ -363,13 +363,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 				// This runs once per target. After the first run the setter's early return makes
 				// the others no-ops.
 				Equipment = GAME_ITEM.NONE;
+				useItem = false;
 				return;
 			});
 		}
-		
-		// Cleared at once, before the rotate animations finish, so input comes back while the
-		// pieces are still being hit.
-		useItem = false;
 		
 		Wallet.Use("removecolor");
 		Scene.SendMessage<PlaySceneHandler>("MarkOnUseItem", "masicwand");

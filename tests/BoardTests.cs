@@ -329,8 +329,17 @@ public class BoardTests : PlayerTests
 		Wallet.Gain( "removecolor", 1, "buy" );
 		int colour = GM[2, 2].ColorIndex;
 		int same = GM.GetSameColorList( GM[2, 2] ).Count;
+		// A second tap while the fruits still spin spends no second item.
+		Board other = GM.Boards.First( b => b.PD is NormalPiece && b.ColorIndex != colour );
 		player.Execute( "click PlayOverlay OnClickRemoveColor" );
-		player.Execute( "tap 2,2" );
+		foreach( Board b in new[] { GM[2, 2], other } )
+		{
+			Input.MovePointer( b.Position );
+			Input.Press();
+			player.Wait( 0.1f );
+			Input.Lift();
+			player.Wait( 0.55f );
+		}
 		player.Wait( 2 );
 		Assert.Equal( 50 + 50 * same, GM.Score );
 		Assert.Equal( 0, Wallet.GetItemCount( "removecolor" ) );
