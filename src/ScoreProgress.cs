@@ -89,19 +89,19 @@ public class ScoreProgress : MonoBehaviour
 
 				// The activeSelf checks make each star light and play its sound only once per
 				// game.
-				if( targetAngle >= 20.96f && particles[0].activeSelf == false ) 
+				if( shouldbeDrawnStar[0] && particles[0].activeSelf == false ) 
 				{ 
 					BMSoundHelper.Play("play_star", false, 1.0f);
 					stars[0].SetActive( true ); 
 					particles[0].SetActive( true ); 
 				}
-				if( targetAngle >= 43.00f && particles[1].activeSelf == false ) 
+				if( shouldbeDrawnStar[1] && particles[1].activeSelf == false ) 
 				{ 
 					BMSoundHelper.Play("play_star", false, 1.0f);
 					stars[1].SetActive( true ); 
 					particles[1].SetActive( true ); 
 				}
-				if( targetAngle >= 72.4f && particles[2].activeSelf == false ) 
+				if( shouldbeDrawnStar[2] && particles[2].activeSelf == false ) 
 				{  
 					BMSoundHelper.Play("play_star", false, 1.0f);
 					stars[2].SetActive( true ); 

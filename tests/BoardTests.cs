@@ -179,7 +179,12 @@ public class BoardTests : PlayerTests
 	public void ClearShowsStarsAndMainSceneTheNextLevel()
 	{
 		Player player = StartLevelOne();
+		// The first star lights at the level's first target, not before.
+		GameObject star = Scene.Windows.First( w => w.name == "PlayOverlay" ).transform.Find( "stars0" ).gameObject;
+		while( GM.Score + 60 < GM.CurrentLevel.scoreToReach[0] ) Drag( player, Chain( 3 ) );
+		Assert.Equal( GM.Score >= GM.CurrentLevel.scoreToReach[0], star.activeSelf );
 		while( GM.State == JMF_GAMESTATE.PLAY ) Drag( player, Chain( 9 ) );
+		Assert.True( star.activeSelf );
 		Assert.Equal( JMF_GAMESTATE.BONUS, GM.State );
 		player.Wait( 15 );
 		Assert.Equal( new[] { "ClearPopup" }, Scene.OpenPopupNames );
