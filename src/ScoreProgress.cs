@@ -77,8 +77,8 @@ public class ScoreProgress : MonoBehaviour
 		Holoville.HOTween.TweenParms buttonScaleParam 
 		= new Holoville.HOTween.TweenParms()
 			.Prop("localRotation", new Vector3(
-				mask.gameObject.transform.localPosition.x,
-				mask.gameObject.transform.localPosition.y,
+				mask.gameObject.transform.localEulerAngles.x,
+				mask.gameObject.transform.localEulerAngles.y,
 				targetAngle )
 			)
 			.Ease(Holoville.HOTween.EaseType.Linear)
