@@ -798,8 +798,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 	void ShowHandTutorial()
 	{
+		if (HOTween.IsTweening(hand.GetInstanceID()))
+			return;
 		// Loops(-1) repeats forever. The hand only stops through hand.SetActive(false).
-		Sequence sequence = new Sequence(new SequenceParms().Loops(-1));
+		Sequence sequence = new Sequence(new SequenceParms().Loops(-1).IntId(hand.GetInstanceID()));
 
 		float slideValue = 0.2f;
 		sequence.Append(hand.gameObject.SlideLocal(new Vector3(slideValue, -slideValue, 0f), 0.5f));
