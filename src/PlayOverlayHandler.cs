@@ -363,13 +363,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 				// This runs once per target. After the first run the setter's early return makes
 				// the others no-ops.
 				Equipment = GAME_ITEM.NONE;
+				useItem = false;
 				return;
 			});
 		}
-		
-		// Cleared at once, before the rotate animations finish, so input comes back while the
-		// pieces are still being hit.
-		useItem = false;
 		
 		Wallet.Use("removecolor");
 		Scene.SendMessage<PlaySceneHandler>("MarkOnUseItem", "masicwand");
@@ -801,8 +798,10 @@ public class PlayOverlayHandler : MonoBehaviour, IHandlerBase, IUIOverlay
 
 	void ShowHandTutorial()
 	{
+		if (HOTween.IsTweening(hand.GetInstanceID()))
+			return;
 		// Loops(-1) repeats forever. The hand only stops through hand.SetActive(false).
-		Sequence sequence = new Sequence(new SequenceParms().Loops(-1));
+		Sequence sequence = new Sequence(new SequenceParms().Loops(-1).IntId(hand.GetInstanceID()));
 
 		float slideValue = 0.2f;
 		sequence.Append(hand.gameObject.SlideLocal(new Vector3(slideValue, -slideValue, 0f), 0.5f));

@@ -198,7 +198,12 @@ public class BoardTests : PlayerTests
 	public void ClearShowsStarsAndMainSceneTheNextLevel()
 	{
 		Player player = StartLevelOne();
+		// The first star lights at the level's first target, not before.
+		GameObject star = Scene.Windows.First( w => w.name == "PlayOverlay" ).transform.Find( "stars0" ).gameObject;
+		while( GM.Score + 60 < GM.CurrentLevel.scoreToReach[0] ) Drag( player, Chain( 3 ) );
+		Assert.Equal( GM.Score >= GM.CurrentLevel.scoreToReach[0], star.activeSelf );
 		while( GM.State == JMF_GAMESTATE.PLAY ) Drag( player, Chain( 9 ) );
+		Assert.True( star.activeSelf );
 		Assert.Equal( JMF_GAMESTATE.BONUS, GM.State );
 		player.Wait( 15 );
 		Assert.Equal( new[] { "ClearPopup" }, Scene.OpenPopupNames );
@@ -348,8 +353,17 @@ public class BoardTests : PlayerTests
 		Wallet.Gain( "removecolor", 1, "buy" );
 		int colour = GM[2, 2].ColorIndex;
 		int same = GM.GetSameColorList( GM[2, 2] ).Count;
+		// A second tap while the fruits still spin spends no second item.
+		Board other = GM.Boards.First( b => b.PD is NormalPiece && b.ColorIndex != colour );
 		player.Execute( "click PlayOverlay OnClickRemoveColor" );
-		player.Execute( "tap 2,2" );
+		foreach( Board b in new[] { GM[2, 2], other } )
+		{
+			Input.MovePointer( b.Position );
+			Input.Press();
+			player.Wait( 0.1f );
+			Input.Lift();
+			player.Wait( 0.55f );
+		}
 		player.Wait( 2 );
 		Assert.Equal( 50 + 50 * same, GM.Score );
 		Assert.Equal( 0, Wallet.GetItemCount( "removecolor" ) );
