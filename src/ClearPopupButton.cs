@@ -18,8 +18,7 @@ public class ClearPopupButton : MonoBehaviour
 		// Completing the earlier fade snaps it to its end before alpha is set to 0, so an old
 		// tween cannot overwrite the reset.
 		HOTween.Complete(buttonSprite.gameObject.GetInstanceID());
-		// Nothing here enables the collider again, so it stays disabled after ResetButton and
-		// FadeIn.
+		// The collider stays off while the button is hidden; FadeIn turns it on again.
 		buttonCollider.enabled = false;
 		buttonSprite.color = new Color(1, 1, 1, 0);
 
@@ -41,6 +40,7 @@ public class ClearPopupButton : MonoBehaviour
 	public void FadeIn(float duration)
 	{
 		ResetButton();
+		buttonCollider.enabled = true;
 
 		tk2dBaseSprite component = buttonSprite;
 		// The target is white at full alpha, because the reset above set the colour to white with
