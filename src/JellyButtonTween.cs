@@ -112,7 +112,7 @@ public class JellyButtonTween : tk2dUIBaseItemControl {
 						if (isDownScale) {
 								SetUpScale();
 						} else {
-								SetDownScale();
+								SetUpScale();
 						}
 				} else {
 						// Release tweens back to the resting scale.
