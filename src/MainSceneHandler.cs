@@ -267,6 +267,8 @@ public class MainSceneHandler : MonoBehaviour, IHandlerBase, IGameScene
 
 	IEnumerator coStarAnimation()
 	{
+		// A local label, so the component's (and its object's) name is left alone.
+		string name = string.Empty;
 		yield return new WaitForSeconds(0.5f);
 
 		BMSoundHelper.Play("starAchieved3", false, 1.0f);
