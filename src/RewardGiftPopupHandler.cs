@@ -56,8 +56,8 @@ public class RewardGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 	#region UI event methods
 	int GetITemIndex()
 	{
-		// The int overload returns 0..99. With rand <= acc, 0..20 gives index 0, 21..50 gives 1,
-		// and 51..99 gives 2.
+		// The int overload returns 0..99. With rand < acc, 0..19 gives index 0, 20..49 gives 1,
+		// and 50..99 gives 2.
 		float rand = Random.Range(0, 100);
 		float acc = 0;
 
@@ -67,7 +67,7 @@ public class RewardGiftPopupHandler : MonoBehaviour, IHandlerBase, IPopupWnd
 		{
 			acc += probability[i];
 
-			if(rand <= acc)
+			if(rand < acc)
 			{
 				return i;
 			}
