@@ -109,6 +109,7 @@ public class JellyButtonTween : tk2dUIBaseItemControl {
 
 		void ButtonUp () {
 				if (tweenDuration <= 0) {
+						// With no tween, release snaps back to the resting scale either way.
 						if (isDownScale) {
 								SetUpScale();
 						} else {

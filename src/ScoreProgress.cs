@@ -56,7 +56,7 @@ public class ScoreProgress : MonoBehaviour
 
 		int currentStar = 0;
 
-		// currentStar is computed but never read. Stars are lit by the tween angle below.
+		// currentStar is computed but never read. Stars are lit by the shouldbeDrawnStar flags below.
 		if( score > 0 && score <= scoreToReach[0] ) { currentStar = 0; }
 		else if( score > scoreToReach[0] && score <= scoreToReach[1] ) { currentStar = 1; }
 		else if( score > scoreToReach[1] ) { currentStar = 2; }
